@@ -1,0 +1,83 @@
+using System;
+using System.Data;
+using ZYHISBLLComm;
+using OBLALINModel.BELNORO.WorkReportManage;
+namespace IXLETIX.WorkReportManage
+{
+    /// <summary>
+    /// 工作汇报业务处理
+    /// </summary>
+    public interface IWorkReportBLL : IBLL
+    {
+        /// <summary>
+        /// 查询记录
+        /// </summary>
+        /// <param name="strSqlWhere"></param>
+        /// <param name="PageSize"></param>
+        /// <param name="PageIndex"></param>
+        /// <returns></returns>
+        DataSet GetQueryData(string strSqlWhere, int PageSize, int PageIndex);
+
+        /// <summary>
+        /// 查询记录数
+        /// </summary>
+        /// <param name="strSqlWhere"></param>
+        /// <returns></returns>
+        int GetQueryDataCounts(string strSqlWhere);
+
+        ///<summary>
+        ///根据查询主键，得到一条记录
+        /// </summary>
+        /// <param name="id"></param>
+        /// <returns></returns>
+        WorkReportModel GetModelById(string id);
+
+        /// <summary>
+        /// 增加一条记录
+        /// </summary>
+        /// <param name="model"></param>
+        /// <returns></returns>
+        bool AddNewRecord(WorkReportModel model);
+
+        /// <summary>
+        /// 修改一条记录
+        /// </summary>
+        /// <param name="model"></param>
+        /// <returns></returns>
+        bool UpdateRecord(WorkReportModel model);
+
+        /// <summary>
+        /// 删除一条记录
+        /// </summary>
+        /// <param name="id"></param>
+        /// <returns></returns>
+        bool DeleteRecord(string id);
+
+        /// <summary>
+        /// 查询批示内容
+        /// </summary>
+        /// <param name="id"></param>
+        /// <returns></returns>
+        DataSet GetAccept(string id);
+
+        /// <summary>
+        /// 查询最大ID值
+        /// </summary>
+        /// <returns></returns>
+        String GetMaxId();
+
+        /// <summary>
+        /// 查询被汇报人名称
+        /// </summary>
+        /// <param name="id"></param>
+        /// <returns></returns>
+        String GetReportOjectNames(string id);
+
+        /// <summary>
+        /// 查询被汇报人ID
+        /// </summary>
+        /// <param name="id"></param>
+        /// <returns></returns>
+        String GetReportOjectIds(string id);
+    }
+}
