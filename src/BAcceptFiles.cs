@@ -10,10 +10,7 @@ using IXLETIX.Files;
 using ZYHISModel.ZYOA;
 using System.Text;
 using ZYHISModel;
-using ZYUtilTools.OAPageHelper;
 using ZYHISDAL;
-using IXLETIX.UploadFile;
-using ZYUtilTools.UploadFile;
 
 
 namespace IXLETIX

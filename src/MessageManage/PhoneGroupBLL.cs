@@ -1,6 +1,5 @@
 using System.Data;
 using ZYUtilTools;
-using ZYUtilTools.OAPageHelper;
 using ZYHISModel;
 
 namespace IXLETIX.MessageManage

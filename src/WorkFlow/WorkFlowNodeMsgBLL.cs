@@ -2,8 +2,6 @@ using System.Data;
 using ZYHISBLLComm;
 using ZYUtilTools;
 using ZYHISDAL;
-using ZYHISDAL.ZYOA.Comm;
-using ZYHISModel.ZYOA.Comm;
 using ZYHISDAL.ZYOA.WorkFlow;
 using ZYHISModel.ZYOA.WorkFlow;
 

@@ -6,11 +6,9 @@ using System.Data;
 using IXLETIX;
 using ZYUtilTools;
 using ZYHISBLLComm;
-using ZYSHISDALMS;
 using ZYHISModel;
 using ZYHISModel.ZYOA;
 using ZYHISDAL;
-using ZYSHISDALMS.Iimplement;
 
 using System.Web;
 

@@ -11,17 +11,17 @@ namespace IXLETIX.WorkRecord
 
         /// 获得数据实体
         /// </summary>
-        OBLALINModel.BELNORO.SafeWorkCheckRecordModel GetModel(string id);
+        ZYHISModel.ZYOA.SafeWorkCheckRecordModel GetModel(string id);
 
         /// <summary>
         /// 增加一条记录
         /// </summary>
-        bool Add(OBLALINModel.BELNORO.SafeWorkCheckRecordModel model);
+        bool Add(ZYHISModel.ZYOA.SafeWorkCheckRecordModel model);
 
         /// <summary>
         /// 更新一条记录
         /// </summary>
-        bool Update(OBLALINModel.BELNORO.SafeWorkCheckRecordModel model);
+        bool Update(ZYHISModel.ZYOA.SafeWorkCheckRecordModel model);
 
         /// <summary>
         /// 删除一条数据

@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using ZYHISBLLComm;
-using OBLALINModel.BELNORO;
+using ZYHISModel.ZYOA;
 namespace IXLETIX.WorkRecord
 {
     /// <summary>

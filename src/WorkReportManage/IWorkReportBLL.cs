@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using ZYHISBLLComm;
-using OBLALINModel.BELNORO.WorkReportManage;
+using ZYHISModel.ZYOA.WorkReportManage;
 namespace IXLETIX.WorkReportManage
 {
     /// <summary>

@@ -1,6 +1,6 @@
 using System.Data;
 using ZYHISBLLComm;
-using OBLALINModel.BELNORO.WorkReportManage;
+using ZYHISModel.ZYOA.WorkReportManage;
 namespace IXLETIX.WorkReportManage
 {
     /// <summary>

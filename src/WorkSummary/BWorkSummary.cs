@@ -2,13 +2,11 @@ using System;
 using System.Linq;
 using System.Text;
 
-using ZYHISDALMS;
 
 using System.Data;
 using IXLETIX;
 using ZYUtilTools;
 using ZYHISBLLComm;
-using ZYSHISDALMS.Iimplement;
 using ZYHISModel;
 using System.Web;
 using ZYHISDAL;

@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using ZYHISBLLComm;
-using OBLALINModel.BELNORO.WorkSummary;
+using ZYHISModel.ZYOA.WorkSummary;
 namespace IXLETIX.WorkSummary
 {
     /// <summary>

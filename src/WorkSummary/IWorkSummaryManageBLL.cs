@@ -1,6 +1,6 @@
 using System.Data;
 using ZYHISBLLComm;
-using OBLALINModel.BELNORO.WorkSummary;
+using ZYHISModel.ZYOA.WorkSummary;
 namespace IXLETIX.WorkSummary
 {
     /// <summary>

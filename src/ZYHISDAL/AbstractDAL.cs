@@ -1,0 +1,119 @@
+using System;
+using System.Data;
+using System.Data.Common;
+using System.Reflection;
+using ZYUtilTools;
+
+namespace ZYHISDAL
+{
+    /// <summary>
+    /// 数据访问基类：SQL的值以参数@p0、@p1...传入；有事务时在事务中执行，否则各自连接并提交
+    /// </summary>
+    public abstract class AbstractDAL
+    {
+        public ITransfer Transfer { get; set; }
+
+        /// <summary>
+        /// 查询，每个结果集一个表
+        /// </summary>
+        public DataSet Query(string sql, params object[] values)
+        {
+            return Run(sql, values, command =>
+            {
+                DataSet ds = new DataSet();
+                using (DbDataReader reader = command.ExecuteReader())
+                {
+                    do
+                    {
+                        DataTable table = new DataTable();
+                        for (int i = 0; i < reader.FieldCount; i++)
+                        {
+                            table.Columns.Add(reader.GetName(i), reader.GetFieldType(i));
+                        }
+                        while (reader.Read())
+                        {
+                            object[] row = new object[reader.FieldCount];
+                            reader.GetValues(row);
+                            table.Rows.Add(row);
+                        }
+                        ds.Tables.Add(table);
+                    } while (reader.NextResult());
+                }
+                return ds;
+            });
+        }
+
+        /// <summary>
+        /// 执行，返回影响的行数
+        /// </summary>
+        public int Execute(string sql, params object[] values)
+        {
+            return Run(sql, values, command => command.ExecuteNonQuery());
+        }
+
+        /// <summary>
+        /// 第一行第一列的值
+        /// </summary>
+        public object Scalar(string sql, params object[] values)
+        {
+            return Run(sql, values, command => command.ExecuteScalar());
+        }
+
+        /// <summary>
+        /// 分页：返回四个表：记录数、页数、该页的行、页码
+        /// </summary>
+        public DataSet Paging(string select, string orderBy, string currentPage, string pageSize)
+        {
+            int size = Math.Max(1, Convert.ToInt32(pageSize));
+            int page = Math.Max(1, Convert.ToInt32(currentPage));
+            return Query("SELECT COUNT(*) AS row_count FROM (" + select + ") T;"
+                + "SELECT (COUNT(*) + @p0 - 1) / @p0 AS page_count FROM (" + select + ") T;"
+                + "SELECT * FROM (" + select + ") T ORDER BY " + orderBy + " OFFSET @p1 ROWS FETCH NEXT @p0 ROWS ONLY;"
+                + "SELECT @p2 AS current_page", size, (page - 1) * size, page);
+        }
+
+        /// <summary>
+        /// 第一行填充实体：列名去掉下划线后与属性名相同（不分大小写）
+        /// </summary>
+        public static T ToModel<T>(DataSet ds) where T : new()
+        {
+            if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0) return default(T);
+            DataRow row = ds.Tables[0].Rows[0];
+            T model = new T();
+            foreach (DataColumn column in row.Table.Columns)
+            {
+                PropertyInfo property = typeof(T).GetProperty(column.ColumnName.Replace("_", ""),
+                    BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
+                if (property == null || !property.CanWrite || row[column] == DBNull.Value) continue;
+                Type type = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
+                property.SetValue(model, type == typeof(string) ? row[column].ToString() : Convert.ChangeType(row[column], type));
+            }
+            return model;
+        }
+
+        private TResult Run<TResult>(string sql, object[] values, Func<DbCommand, TResult> action)
+        {
+            Transfer transfer = Transfer as Transfer;
+            DbConnection connection = transfer == null ? ZYUtilTools.Transfer.OpenConnection() : null;
+            try
+            {
+                using (DbCommand command = connection == null ? transfer.CreateCommand() : connection.CreateCommand())
+                {
+                    command.CommandText = sql;
+                    for (int i = 0; i < values.Length; i++)
+                    {
+                        DbParameter parameter = command.CreateParameter();
+                        parameter.ParameterName = "@p" + i;
+                        parameter.Value = values[i] ?? DBNull.Value;
+                        command.Parameters.Add(parameter);
+                    }
+                    return action(command);
+                }
+            }
+            finally
+            {
+                if (connection != null) connection.Close();
+            }
+        }
+    }
+}
