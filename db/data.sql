@@ -21,3 +21,5 @@ INSERT INTO oa.popedom_item (popedom_item_id, parent_id, popedom_name, popedom_u
 INSERT INTO oa.role_popedom (role_id, popedom_item_id) VALUES
     ('1', 10), ('1', 11), ('1', 12), ('1', 20), ('1', 21), ('1', 30), ('1', 31), ('1', 40), ('1', 41),
     ('2', 10), ('2', 11), ('2', 20), ('2', 21);
+INSERT INTO oa.work_plan_type (plan_summary_name, type_flag, hospital_id) VALUES
+    ('月度计划', '1', '0001'), ('年度计划', '1', '0001'), ('月度总结', '2', '0001');

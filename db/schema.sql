@@ -54,3 +54,38 @@ CREATE TABLE oa.error_log (
     detail text,
     log_date varchar(19)
 );
+
+-- Work plans (and the plan/summary types)
+CREATE TABLE oa.work_plan_type (
+    id serial PRIMARY KEY,
+    plan_summary_name varchar(100) NOT NULL,
+    type_flag varchar(1) NOT NULL,
+    hospital_id varchar(20)
+);
+CREATE TABLE oa.work_plan_msg (
+    id serial PRIMARY KEY,
+    plan_type_id varchar(20),
+    plan_type_name varchar(100),
+    plan_writer varchar(50),
+    dept_id varchar(20),
+    dept_name varchar(50),
+    plan_begin_date varchar(19),
+    plan_end_date varchar(19),
+    plan_simple_introduction varchar(500),
+    plan_content text,
+    plan_write_date varchar(19),
+    user_id varchar(20),
+    user_sys_id varchar(20),
+    hospital_id varchar(20)
+);
+CREATE TABLE oa.work_plan_accept_person (
+    id serial PRIMARY KEY,
+    work_plan_msg_id int NOT NULL,
+    accept_person varchar(50),
+    accept_status varchar(1) NOT NULL DEFAULT '0',
+    accpet_person_opinion text,
+    accept_date varchar(19),
+    user_id varchar(20),
+    user_sys_id varchar(20),
+    hospital_id varchar(20)
+);

@@ -102,7 +102,7 @@ namespace IXLETIX.WorkPlan
             if (request.Params["para"].ToString() == "ReAlertInfo")
             {
                 queryBuilder.Clear();
-                queryBuilder.Append(" convert(char(10),[plan_end_date],120) >= convert(char(10),getdate(),120) ");
+                queryBuilder.Append(" convert(char(10),[plan_end_date],120) >= convert(char(10),getdate(),120) And user_sys_id='" + hisDataObj.UserGYMSysId + "' and hospital_id='" + hisDataObj.HospitalId + "' ");
             }
             IWorkPlanBLL wps = new WorkPlanBLL(hisDataObj);
 
@@ -407,9 +407,11 @@ namespace IXLETIX.WorkPlan
                     {
                         sender.AddTextParam("state", "true");
                         sender.Send(response);
-                        break;
+                        return;
                     }
                 }
+                sender.AddTextParam("state", "false");
+                sender.Send(response);
             }
             else
             {

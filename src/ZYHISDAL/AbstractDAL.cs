@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Reflection;
@@ -60,7 +61,7 @@ namespace ZYHISDAL
         }
 
         /// <summary>
-        /// 分页：返回四个表：记录数、页数、该页的行、页码
+        /// 分页：返回四个表：记录数、页数、该页的行、页码（select已含条件，orderBy用其列名）
         /// </summary>
         public DataSet Paging(string select, string orderBy, string currentPage, string pageSize)
         {
@@ -73,7 +74,58 @@ namespace ZYHISDAL
         }
 
         /// <summary>
-        /// 第一行填充实体：列名去掉下划线后与属性名相同（不分大小写）
+        /// 第pageIndex页（从1起）的行：select的结果按where筛选
+        /// </summary>
+        public DataSet PageQuery(string select, string where, string orderBy, int pageSize, int pageIndex)
+        {
+            return Query("SELECT * FROM (" + select + ") T WHERE " + Where(where) + " ORDER BY " + orderBy
+                + " OFFSET @p0 ROWS FETCH NEXT @p1 ROWS ONLY", (Math.Max(pageIndex, 1) - 1) * Math.Max(pageSize, 1), Math.Max(pageSize, 1));
+        }
+
+        /// <summary>
+        /// select的结果按where筛选后的行数
+        /// </summary>
+        public int Count(string select, string where)
+        {
+            return Convert.ToInt32(Scalar("SELECT COUNT(*) FROM (" + select + ") T WHERE " + Where(where)));
+        }
+
+        /// <summary>
+        /// 空条件为1=1
+        /// </summary>
+        public static string Where(string where)
+        {
+            return string.IsNullOrEmpty(where) || where.Trim() == "" ? "1=1" : where;
+        }
+
+        /// <summary>
+        /// 以','隔开的Id中的整数作为参数加入values，返回"(@pN,...)"（没有时为"(NULL)"）
+        /// </summary>
+        public static string InIds(string ids, List<object> values)
+        {
+            List<string> names = new List<string>();
+            foreach (string text in (ids ?? "").Split(','))
+            {
+                int id;
+                if (!int.TryParse(text.Trim().Trim('\''), out id)) continue;
+                names.Add("@p" + values.Count);
+                values.Add(id);
+            }
+            return names.Count == 0 ? "(NULL)" : "(" + string.Join(",", names) + ")";
+        }
+
+        /// <summary>
+        /// 结果第一列的值以','连接
+        /// </summary>
+        public static string JoinFirstColumn(DataSet ds)
+        {
+            List<string> values = new List<string>();
+            foreach (DataRow row in ds.Tables[0].Rows) values.Add(row[0].ToString());
+            return string.Join(",", values);
+        }
+
+        /// <summary>
+        /// 第一行填充实体：列名去掉下划线后与属性名相同（不分大小写；user_sys_id即UserGYMSysId）
         /// </summary>
         public static T ToModel<T>(DataSet ds) where T : new()
         {
@@ -82,7 +134,8 @@ namespace ZYHISDAL
             T model = new T();
             foreach (DataColumn column in row.Table.Columns)
             {
-                PropertyInfo property = typeof(T).GetProperty(column.ColumnName.Replace("_", ""),
+                string name = column.ColumnName.Replace("_", "");
+                PropertyInfo property = typeof(T).GetProperty(name.ToLower() == "usersysid" ? "UserGYMSysId" : name,
                     BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
                 if (property == null || !property.CanWrite || row[column] == DBNull.Value) continue;
                 Type type = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;

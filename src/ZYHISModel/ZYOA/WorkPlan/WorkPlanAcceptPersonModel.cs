@@ -4,6 +4,7 @@ namespace ZYHISModel.ZYOA.WorkPlan
 {
     public class WorkPlanAcceptPersonModel : AbstractModel
     {
+        public int Id { get; set; }
         public string AcceptDate { get; set; }
         public string AcceptPerson { get; set; }
         public string AcceptStatus { get; set; }
