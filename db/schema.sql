@@ -89,3 +89,56 @@ CREATE TABLE oa.work_plan_accept_person (
     user_sys_id varchar(20),
     hospital_id varchar(20)
 );
+
+-- Work reports and their recipients
+CREATE TABLE oa.work_report_msg (
+    id serial PRIMARY KEY,
+    report_title varchar(200),
+    report_date varchar(19),
+    report_content text,
+    report_flag varchar(1) NOT NULL DEFAULT '0',
+    write_report_person varchar(50),
+    dept_id varchar(20),
+    dept_name varchar(50),
+    user_id varchar(20),
+    user_sys_id varchar(20),
+    hospital_id varchar(20)
+);
+CREATE TABLE oa.work_report_accept_person (
+    id serial PRIMARY KEY,
+    work_report_msg_id int NOT NULL,
+    report_object_name varchar(50),
+    accept_status varchar(1) NOT NULL DEFAULT '0',
+    report_object_opinion text,
+    process_date varchar(19),
+    user_id varchar(20),
+    user_sys_id varchar(20),
+    hospital_id varchar(20)
+);
+
+-- Work summaries and their recipients
+CREATE TABLE oa.work_summary_msg (
+    id serial PRIMARY KEY,
+    summary_title varchar(200),
+    summary_type_id varchar(20),
+    summary_type varchar(100),
+    summary_date varchar(19),
+    summary_content text,
+    summary_person varchar(50),
+    dept_id varchar(20),
+    dept_name varchar(50),
+    user_id varchar(20),
+    user_sys_id varchar(20),
+    hospital_id varchar(20)
+);
+CREATE TABLE oa.work_summary_accept_person (
+    id serial PRIMARY KEY,
+    work_summary_msg_id int NOT NULL,
+    accept_person varchar(50),
+    accept_status varchar(1) NOT NULL DEFAULT '0',
+    accept_person_opinion text,
+    accept_date varchar(19),
+    user_id varchar(20),
+    user_sys_id varchar(20),
+    hospital_id varchar(20)
+);

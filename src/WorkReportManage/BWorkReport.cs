@@ -372,7 +372,7 @@ namespace IXLETIX.WorkReportManage
             DataSet ds = bll.GetAccept(msgid);
             if (ds != null && ds.Tables[0].Rows.Count > 0)
             {
-                if (ds.Tables[0].Rows[0].ItemArray[0].ToString().Trim() == "1")
+                if (ds.Tables[0].Rows.Cast<DataRow>().Any(row => row[0].ToString().Trim() == "1"))
                 {
                     xmlEvents.AddTextParam("state", "true");
                     xmlEvents.Send(response);

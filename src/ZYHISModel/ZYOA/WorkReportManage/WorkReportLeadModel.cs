@@ -4,6 +4,7 @@ namespace ZYHISModel.ZYOA.WorkReportManage
 {
     public class WorkReportLeadModel : AbstractModel
     {
+        public int Id { get; set; }
         public string AcceptStatus { get; set; }
         public string HospitalId { get; set; }
         public string ProcessDate { get; set; }

@@ -4,6 +4,7 @@ namespace ZYHISModel.ZYOA.WorkReportManage
 {
     public class WorkReportModel : AbstractModel
     {
+        public int Id { get; set; }
         public string DeptId { get; set; }
         public string DeptName { get; set; }
         public string HospitalId { get; set; }

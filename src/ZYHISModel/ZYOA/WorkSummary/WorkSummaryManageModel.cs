@@ -4,6 +4,7 @@ namespace ZYHISModel.ZYOA.WorkSummary
 {
     public class WorkSummaryManageModel : AbstractModel
     {
+        public int Id { get; set; }
         public string AcceptDate { get; set; }
         public string AcceptPerson { get; set; }
         public string AcceptPersonOpinion { get; set; }
