@@ -23,3 +23,9 @@ INSERT INTO oa.role_popedom (role_id, popedom_item_id) VALUES
     ('2', 10), ('2', 11), ('2', 20), ('2', 21);
 INSERT INTO oa.work_plan_type (plan_summary_name, type_flag, hospital_id) VALUES
     ('月度计划', '1', '0001'), ('年度计划', '1', '0001'), ('月度总结', '2', '0001');
+INSERT INTO oa.patient (zyh, patient_name, sex, age, bed_no, dept_name, input_code) VALUES
+    ('ZY0001', '赵六', '男', '65', '12', '内科', 'ZL'),
+    ('ZY0002', '钱七', '女', '48', '03', '外科', 'QQ');
+INSERT INTO oa.diagnosis (diagnosis_code, diagnosis_name, input_code) VALUES
+    ('I21.9', '急性心肌梗死', 'JXXJGS'),
+    ('J18.9', '肺炎', 'FY');

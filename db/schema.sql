@@ -142,3 +142,78 @@ CREATE TABLE oa.work_summary_accept_person (
     user_sys_id varchar(20),
     hospital_id varchar(20)
 );
+
+-- In-patients and diagnoses that the work records look up
+CREATE TABLE oa.patient (
+    zyh varchar(20) PRIMARY KEY,
+    patient_name varchar(50) NOT NULL,
+    sex varchar(4),
+    age varchar(10),
+    bed_no varchar(10),
+    dept_name varchar(50),
+    input_code varchar(20)
+);
+CREATE TABLE oa.diagnosis (
+    diagnosis_code varchar(20) PRIMARY KEY,
+    diagnosis_name varchar(100) NOT NULL,
+    input_code varchar(20)
+);
+
+-- Work records: death discussions, leader checks, nursing ward rounds, safety checks
+CREATE TABLE oa.die_discuss_record (
+    id serial PRIMARY KEY,
+    record_date varchar(19),
+    presider varchar(20),
+    join_person varchar(500),
+    join_person_id varchar(200),
+    patient varchar(50),
+    pat_in_hos_code varchar(20),
+    diagnosis_name varchar(100),
+    diagnosis_code varchar(20),
+    discuss_main_point text,
+    dept_id varchar(20),
+    dept_name varchar(50),
+    hospital_id varchar(20)
+);
+CREATE TABLE oa.leader_check_record (
+    id serial PRIMARY KEY,
+    check_time varchar(19),
+    check_content text,
+    check_person varchar(200),
+    check_person_id varchar(200),
+    hospital_depart_question text,
+    hospital_sign varchar(20),
+    hospital_sign_date varchar(19),
+    depart_hospital_question text,
+    depart_sign varchar(20),
+    depart_sign_date varchar(19),
+    dept_id varchar(20),
+    dept_name varchar(50),
+    hospital_id varchar(20)
+);
+CREATE TABLE oa.nursing_check_room_record (
+    id serial PRIMARY KEY,
+    check_time varchar(19),
+    bed_no varchar(10),
+    patient_name varchar(50),
+    diagnosis varchar(100),
+    diagnosis_code varchar(20),
+    check_person varchar(20),
+    join_count int,
+    check_room_record text,
+    join_person_sign varchar(500),
+    join_person_sign_id varchar(200),
+    dept_id varchar(20),
+    dept_name varchar(50),
+    hospital_id varchar(20)
+);
+CREATE TABLE oa.safe_work_check_record (
+    id serial PRIMARY KEY,
+    check_time varchar(19),
+    check_depart varchar(20),
+    check_sitation text,
+    make_measure text,
+    dept_id varchar(20),
+    dept_name varchar(50),
+    hospital_id varchar(20)
+);

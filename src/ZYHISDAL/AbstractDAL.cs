@@ -144,6 +144,41 @@ namespace ZYHISDAL
             return model;
         }
 
+        /// <summary>
+        /// 以实体的属性插入一行（属性PatInHosCode的列为pat_in_hos_code），返回新行的id
+        /// </summary>
+        public int InsertModel(string table, object model, params string[] properties)
+        {
+            string[] parameters = new string[properties.Length];
+            for (int i = 0; i < properties.Length; i++) parameters[i] = "@p" + i;
+            return Convert.ToInt32(Scalar("INSERT INTO " + table + " (" + string.Join(", ", Array.ConvertAll(properties, Column)) + ") VALUES ("
+                + string.Join(", ", parameters) + "); SELECT SCOPE_IDENTITY()", Values(model, properties)));
+        }
+
+        /// <summary>
+        /// 以实体的属性更新其id那一行（另加条件时只更新也符合条件的行）
+        /// </summary>
+        public int UpdateModel(string table, object model, string where, params string[] properties)
+        {
+            string[] sets = new string[properties.Length];
+            for (int i = 0; i < properties.Length; i++) sets[i] = Column(properties[i]) + " = @p" + i;
+            List<object> values = new List<object>(Values(model, properties));
+            values.Add(Values(model, "Id")[0]);
+            return Execute("UPDATE " + table + " SET " + string.Join(", ", sets) + " WHERE id = @p" + properties.Length
+                + (string.IsNullOrEmpty(where) ? "" : " AND (" + where + ")"), values.ToArray());
+        }
+
+        private static object[] Values(object model, params string[] properties)
+        {
+            return Array.ConvertAll(properties, name => model.GetType().GetProperty(name,
+                BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase).GetValue(model));
+        }
+
+        private static string Column(string property)
+        {
+            return property == "UserGYMSysId" ? "user_sys_id" : System.Text.RegularExpressions.Regex.Replace(property, "(?<=[a-z0-9])([A-Z])", "_$1").ToLower();
+        }
+
         private TResult Run<TResult>(string sql, object[] values, Func<DbCommand, TResult> action)
         {
             Transfer transfer = Transfer as Transfer;
