@@ -217,3 +217,68 @@ CREATE TABLE oa.safe_work_check_record (
     dept_name varchar(50),
     hospital_id varchar(20)
 );
+
+-- Teaching staff, quality checks, critical-patient rescues, nursing quality
+CREATE TABLE oa.nursing_teacher_info (
+    id serial PRIMARY KEY,
+    teacher_name varchar(50),
+    gender varchar(4),
+    education varchar(20),
+    age int,
+    teach_years int,
+    titles varchar(50),
+    paper text,
+    reward text,
+    teaching_situation text,
+    dept_id varchar(20),
+    dept_name varchar(50),
+    hospital_id varchar(20)
+);
+CREATE TABLE oa.work_check_record (
+    id serial PRIMARY KEY,
+    check_time varchar(19),
+    check_method varchar(100),
+    check_person varchar(100),
+    check_content text,
+    check_situation text,
+    dept_id varchar(20),
+    dept_name varchar(50),
+    hospital_id varchar(20)
+);
+CREATE TABLE oa.grave_sickman_rescue_record (
+    id serial PRIMARY KEY,
+    patient_name varchar(50),
+    gender varchar(4),
+    age varchar(10),
+    bed_no varchar(10),
+    pat_in_hosid varchar(20),
+    diagnosis varchar(100),
+    diagnosis_code varchar(20),
+    main_rescue text,
+    outcome varchar(100),
+    rescue_days varchar(10),
+    simple_sick_sitation text,
+    join_rescue_person varchar(500),
+    join_person_id varchar(200),
+    write_date varchar(19),
+    dept_id varchar(20),
+    dept_name varchar(50),
+    hospital_id varchar(20)
+);
+CREATE TABLE oa.nursing_quality (
+    id serial PRIMARY KEY,
+    check_month varchar(7),
+    discuss_time varchar(19),
+    presider varchar(50),
+    question_defect text,
+    question_defect_analysis text,
+    make_measure text,
+    effect_evaluate text,
+    join_person varchar(500),
+    join_person_id varchar(200),
+    evaluate_sign varchar(50),
+    evaluate_time varchar(19),
+    dept_id varchar(20),
+    dept_name varchar(50),
+    hospital_id varchar(20)
+);

@@ -40,6 +40,12 @@ namespace IXLETIX.WorkRecord
                     case "GetModel":
                         GetModel();
                         break;
+                    case "QueryPatient":
+                        QueryPatient();
+                        break;
+                    case "QueryDiagnosis":
+                        QueryDiagnosis();
+                        break;
                 }
             }
             catch

@@ -4,6 +4,7 @@ namespace ZYHISModel.ZYOA
 {
     public class GraveSickmanRescueRecordModel : AbstractModel
     {
+        public int Id { get; set; }
         public string Age { get; set; }
         public string BedNo { get; set; }
         public string DeptId { get; set; }

@@ -4,6 +4,7 @@ namespace ZYHISModel.ZYOA
 {
     public class NursingQualityModel : AbstractModel
     {
+        public int Id { get; set; }
         public string CheckMonth { get; set; }
         public string DeptId { get; set; }
         public string DeptName { get; set; }
