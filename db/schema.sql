@@ -282,3 +282,33 @@ CREATE TABLE oa.nursing_quality (
     dept_name varchar(50),
     hospital_id varchar(20)
 );
+
+-- SMS contacts, groups and the messages queued for the outside SMS sender (SEND_FLAG 0)
+CREATE TABLE oa.phone_user (
+    user_id serial PRIMARY KEY,
+    user_name varchar(50) NOT NULL,
+    order_no int,
+    user_class int NOT NULL DEFAULT 0,
+    invalid_flag int NOT NULL DEFAULT 0,
+    user_phonenum varchar(20)
+);
+CREATE TABLE oa.phone_message (
+    message_id serial PRIMARY KEY,
+    message_content text,
+    send_phonenum varchar(20),
+    send_flag int NOT NULL DEFAULT 0,
+    send_time timestamp(0),
+    sourse varchar(50),
+    expect_time timestamp(0),
+    create_time timestamp(0)
+);
+CREATE TABLE oa.phone_group (
+    id serial PRIMARY KEY,
+    group_name varchar(50) NOT NULL,
+    flag_invalid varchar(1) NOT NULL DEFAULT '0'
+);
+CREATE TABLE oa.phone_group_user (
+    id serial PRIMARY KEY,
+    phone_group_id int NOT NULL,
+    user_id int NOT NULL
+);

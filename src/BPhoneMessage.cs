@@ -416,9 +416,7 @@ namespace IXLETIX
                 #endregion
                 DataSet ds = pub.GetListByStrWherePaging(strWhere.ToString(), pageIndex, pageSize, "");
                 #region 给参数赋值
-                // Row count is read from column 1 here but from column 0 in SearchPhoneMessages,
-                // because the two paging result shapes differ.
-                rowCount = Convert.ToString(ds.Tables[0].Rows[0][1]);
+                rowCount = Convert.ToString(ds.Tables[0].Rows[0][0]);
                 pageCount = Convert.ToString(ds.Tables[1].Rows[0][0]);
                 htmlCode = CreateHtmlPhoneUsers(ds.Tables[2]);
                 // totalCount is read but not returned. A missing fourth table still throws and

@@ -2,6 +2,7 @@ namespace ZYHISModel.ZYOA.MssageManage
 {
     public class PhoneMessageModel
     {
+        public int MessageId { get; set; }
         public System.DateTime CreateTime { get; set; }
         public System.DateTime ExpectTime { get; set; }
         public string MessageContent { get; set; }
