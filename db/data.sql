@@ -1,12 +1,13 @@
--- A small data set: one hospital (0001), two departments, two roles, three users, menus.
+-- A small data set: one hospital (0001), two departments, two roles, three users (work numbers
+-- 1001-1003, which some given SQL compares unquoted), menus.
 INSERT INTO oa.department (dept_id, dept_name, input_code, order_no, hospital_id) VALUES
     ('D01', '内科', 'NK', 1, '0001'),
     ('D02', '外科', 'WK', 2, '0001');
 INSERT INTO oa.role (role_id, role_name) VALUES ('1', '护士长'), ('2', '护士');
 INSERT INTO oa.system_user (user_sys_id, user_id, uesr_name, user_code, input_code, role_id, dept_id, hospital_id) VALUES
-    ('1', 'U001', '张三', 'zhangsan', 'ZS', '1', 'D01', '0001'),
-    ('2', 'U002', '李四', 'lisi', 'LS', '2', 'D01', '0001'),
-    ('3', 'U003', '王五', 'wangwu', 'WW', '2', 'D02', '0001');
+    ('1', '1001', '张三', 'zhangsan', 'ZS', '1', 'D01', '0001'),
+    ('2', '1002', '李四', 'lisi', 'LS', '2', 'D01', '0001'),
+    ('3', '1003', '王五', 'wangwu', 'WW', '2', 'D02', '0001');
 -- SystemID 1 (OA) and LeaderSystemID 2 (leaders)
 INSERT INTO oa.popedom_item (popedom_item_id, parent_id, popedom_name, popedom_url, system_id, order_no) VALUES
     (10, 0, '工作计划', '', '1', 1),

@@ -312,3 +312,53 @@ CREATE TABLE oa.phone_group_user (
     phone_group_id int NOT NULL,
     user_id int NOT NULL
 );
+
+-- Documents: sent documents, their recipients and attachments (send_file_msg_id of an attachment
+-- is the form's guid until the document is saved)
+CREATE TABLE oa.send_files_msg (
+    id serial PRIMARY KEY,
+    send_file_title varchar(200),
+    send_file_content text,
+    send_person varchar(50),
+    send_date varchar(19),
+    is_msg varchar(1),
+    is_short_msg varchar(1),
+    user_id varchar(20),
+    user_sys_id varchar(20),
+    hospital_id varchar(20)
+);
+CREATE TABLE oa.send_file_accept_person (
+    id serial PRIMARY KEY,
+    send_file_msg_id int NOT NULL,
+    accept_person_name varchar(50),
+    accept_status varchar(1) NOT NULL DEFAULT '0',
+    user_sys_id varchar(20),
+    user_id varchar(20),
+    process_date varchar(19),
+    accept_person_opinion text,
+    hospital_id varchar(20)
+);
+CREATE TABLE oa.send_files_annex_files (
+    id serial PRIMARY KEY,
+    send_file_msg_id varchar(50) NOT NULL,
+    file_name varchar(300),
+    annex_person varchar(50),
+    upload_time varchar(19),
+    user_id varchar(20),
+    user_sys_id varchar(20),
+    hospital_id varchar(20)
+);
+
+-- In-site messages (user_sys_id is the receiver) and the ones already received
+CREATE TABLE oa.message_record (
+    id serial PRIMARY KEY,
+    message_class_id int,
+    message_title varchar(200),
+    message_content text,
+    source_user varchar(20),
+    user_sys_id varchar(20),
+    message_to_type int,
+    message_status varchar(1),
+    send_time varchar(19)
+);
+CREATE TABLE oa.message_record_bak (LIKE oa.message_record);

@@ -512,7 +512,7 @@ namespace IXLETIX
             ITransfer transfer = new Transfer();
             string id = get.GetTextValue("ID");
             string condition = " ID IN (" + SqlIdList(id) + ")";
-            string condition1 = " send_file_msg_id IN ('" + SqlText(id) + "')";
+            string condition1 = " send_file_msg_id IN ('" + SqlIdList(id).Replace(",", "','") + "')";
             ISendFilesBLL sendfilesbll = new SendFilesBLL(hisDataObj);
             ZYHISModel.ZYOA.SendFilesMsgModel SendFilesMsgModel = new ZYHISModel.ZYOA.SendFilesMsgModel();
             ZYHISModel.ZYOA.SendFileAcceptPersonModel SendFileAcceptPersonModel = new ZYHISModel.ZYOA.SendFileAcceptPersonModel();

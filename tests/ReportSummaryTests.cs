@@ -77,7 +77,7 @@ namespace ZYOA.Tests
         public void ReportRecipientsAreAddedAndDeletedDirectly()
         {
             string id = AddReport("2", "直接增删领导", "张三", "1");
-            Assert.Equal("true", Site.Call("WorkReportLead", "AddRecord", "2", Fields("WorkReportMsgId|" + id + "|ReportObjectName|王五|AcceptStatus|0|UserGYMSysId|3|UserId|U003|HospitalId|0001")).Text("state"));
+            Assert.Equal("true", Site.Call("WorkReportLead", "AddRecord", "2", Fields("WorkReportMsgId|" + id + "|ReportObjectName|王五|AcceptStatus|0|UserGYMSysId|3|UserId|1003|HospitalId|0001")).Text("state"));
             Assert.Equal("true", Site.Call("WorkReportLead", "DeleteRecord", "2", "ids", Row("work_report_accept_person", "work_report_msg_id", id, "1")).Text("state"));
             Assert.Equal("王五", Site.Scalar("SELECT string_agg(report_object_name, ',') FROM oa.work_report_accept_person WHERE work_report_msg_id = " + id));
         }
@@ -108,7 +108,7 @@ namespace ZYOA.Tests
             string id = AddSummary("1", "待改总结", "李四", "2");
             Assert.Equal("true", Site.Call("WorkSummary", "UpdateRecord", "1", Fields("id|" + id + "|SummaryTitle|已改总结|SummaryTypeId|3|SummaryType|月度总结|SummaryContent|新|AcceptPersons|王五|userSysIds|3")).Text("state"));
             string newId = Site.Scalar("SELECT id FROM oa.work_summary_msg WHERE summary_title = '已改总结'").ToString();
-            Assert.Equal("true", Site.Call("WorkSummaryManage", "AddRecord", "1", Fields("WorkSummaryMsgId|" + newId + "|AcceptPerson|李四|AcceptStatus|0|UserGYMSysId|2|UserId|U002|HospitalId|0001")).Text("state"));
+            Assert.Equal("true", Site.Call("WorkSummaryManage", "AddRecord", "1", Fields("WorkSummaryMsgId|" + newId + "|AcceptPerson|李四|AcceptStatus|0|UserGYMSysId|2|UserId|1002|HospitalId|0001")).Text("state"));
             Assert.Equal("王五,李四", Site.Scalar("SELECT string_agg(accept_person, ',' ORDER BY id) FROM oa.work_summary_accept_person WHERE work_summary_msg_id = " + newId));
             Assert.Equal("true", Site.Call("WorkSummaryManage", "DeleteRecord", "1", "ids", Row("work_summary_accept_person", "work_summary_msg_id", newId, "2")).Text("state"));
             Assert.Equal("true", Site.Call("WorkSummary", "DeleteRecord", "1", "ids", newId).Text("state"));

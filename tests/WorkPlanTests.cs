@@ -100,7 +100,7 @@ namespace ZYOA.Tests
         public void ReportObjectsAreAddedAndDeletedDirectly()
         {
             string id = AddPlan("2", "直接增删对象", "张三", "1");
-            Assert.Equal("true", Site.Call("WorkPlanManage", "AddRecord", "2", Fields("WorkPlanMsgId|" + id + "|AcceptPerson|王五|AcceptStatus|0|UserGYMSysId|3|UserId|U003|HospitalId|0001")).Text("state"));
+            Assert.Equal("true", Site.Call("WorkPlanManage", "AddRecord", "2", Fields("WorkPlanMsgId|" + id + "|AcceptPerson|王五|AcceptStatus|0|UserGYMSysId|3|UserId|1003|HospitalId|0001")).Text("state"));
             Assert.Contains("直接增删对象", Site.Call("WorkPlanManage", "QueryData", "3", Fields(NoFilter)).Text("WorkPlanManageList"));
             Assert.Equal("true", Site.Call("WorkPlanManage", "DeleteRecord", "2", "ids", AcceptRowId(id, "3")).Text("state"));
             Assert.Equal("张三", Site.Scalar("SELECT string_agg(accept_person, ',') FROM oa.work_plan_accept_person WHERE work_plan_msg_id = " + id));

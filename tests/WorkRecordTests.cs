@@ -72,7 +72,7 @@ namespace ZYOA.Tests
             string all = Site.Call("DieDiscussRecord", "QueryUsers", "1", "inputstr", "", "deptId", "-1", "roleId", "-1").Text("htmlCode");
             Assert.Equal(3, all.Split(new[] { "<tr " }, System.StringSplitOptions.None).Length - 1);
             string some = Site.Call("DieDiscussRecord", "QueryUsers", "1", "inputstr", "", "deptId", "D01", "roleId", "2").Text("htmlCode");
-            Assert.Equal("<tr userGYMSysId='U002' userId='U002'><td><input type='checkbox'></td><td>李四</td><td>内科</td></tr>", some);
+            Assert.Equal("<tr userGYMSysId='1002' userId='1002'><td><input type='checkbox'></td><td>李四</td><td>内科</td></tr>", some);
             Assert.Equal("<option value='D02'>外科</option><option value='D01'>内科</option>", Site.Call("DieDiscussRecord", "QueryDept", "1").Text("htmlCode"));
             Assert.Equal("<option value='1'>护士长</option><option value='2'>护士</option>", Site.Call("DieDiscussRecord", "QueryRole", "1").Text("htmlCode"));
         }

@@ -2,6 +2,7 @@ namespace ZYHISModel.ZYOA.Message
 {
     public class MessageRecordModel
     {
+        public int Id { get; set; }
         public int MessageClassId { get; set; }
         public string MessageContent { get; set; }
         public string MessageStatus { get; set; }
