@@ -362,3 +362,78 @@ CREATE TABLE oa.message_record (
     send_time varchar(19)
 );
 CREATE TABLE oa.message_record_bak (LIKE oa.message_record);
+
+-- Workflows, their nodes (root: parent_node_id -1) and executors (executor_type 0 user, 1 role,
+-- 2 department, its id in user_id); tasks, their attachments (task_msg_id is the form's guid until
+-- the task is saved) and approval opinions
+CREATE TABLE oa.work_flow_msg (
+    id serial PRIMARY KEY,
+    flow_name varchar(100),
+    create_date varchar(19),
+    create_person varchar(50),
+    flow_introduction text,
+    flag_use int NOT NULL DEFAULT 1,
+    user_id varchar(20),
+    user_sys_id varchar(20),
+    hospital_id varchar(20)
+);
+CREATE TABLE oa.work_flow_node_msg (
+    id serial PRIMARY KEY,
+    work_flow_msg_id int NOT NULL,
+    node_name varchar(100),
+    parent_node_id int NOT NULL DEFAULT -1,
+    is_back varchar(1),
+    form_name varchar(100),
+    hospital_id varchar(20)
+);
+CREATE TABLE oa.work_flow_node_executor (
+    id serial PRIMARY KEY,
+    work_flow_msg_id int,
+    work_flow_node_id int NOT NULL,
+    executor_type int NOT NULL,
+    executor_name varchar(100),
+    user_id varchar(20),
+    user_sys_id varchar(20),
+    hospital_id varchar(20)
+);
+CREATE TABLE oa.task_msg (
+    id serial PRIMARY KEY,
+    task_title varchar(200),
+    task_introduction text,
+    work_flow_msg_id int,
+    work_flow_name varchar(100),
+    work_flow_node_id int,
+    is_back varchar(1),
+    task_status varchar(1) NOT NULL DEFAULT '0',
+    write_time varchar(19),
+    begin_time varchar(19),
+    finish_time varchar(19),
+    user_id varchar(20),
+    user_name varchar(50),
+    user_sys_id varchar(20),
+    hospital_id varchar(20)
+);
+CREATE TABLE oa.task_msg_annex_files (
+    id serial PRIMARY KEY,
+    task_msg_id varchar(50) NOT NULL,
+    work_flow_msg_id int,
+    file_name varchar(300),
+    annex_person varchar(50),
+    upload_time varchar(19),
+    user_id varchar(20),
+    user_sys_id varchar(20),
+    hospital_id varchar(20)
+);
+CREATE TABLE oa.task_approval_opinion (
+    id serial PRIMARY KEY,
+    task_msg_id int NOT NULL,
+    work_flow_msg_id int,
+    work_flow_node_id int,
+    approval_opinion text,
+    approval_person varchar(50),
+    approval_time varchar(19),
+    approval_flag varchar(1),
+    user_id varchar(20),
+    user_sys_id varchar(20),
+    hospital_id varchar(20)
+);

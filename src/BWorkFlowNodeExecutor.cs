@@ -92,7 +92,6 @@ namespace IXLETIX
                 {
                     // The hospital id is set only for new rows; updates leave the stored value as
                     // it is.
-                    hisDataObj.HospitalId = "05340003";
                     model.HospitalId = hisDataObj.HospitalId; //医院ID
 
                     ok = bll.Add(model);

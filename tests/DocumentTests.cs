@@ -28,7 +28,7 @@ namespace ZYOA.Tests
         public void ASentDocumentKeepsItsUploadQueuesSmsAndInSiteMessages()
         {
             Site.Call("PhoneMessage", "SavePhoneUsers", "1", Fields("ID|-1|UserName|李四|UserPhonenum|13600000002|InvalidFlag|0|OrderNo|90|UserClass|0"));
-            Assert.Equal("1", Upload("guid-doc-1", "纪要.txt", "附件内容"));
+            Assert.Equal("1", Upload("guid-doc-1", "minutes.txt", "附件内容"));
             string id = Send("公文带附件", "李四,王五", "2,3", "guid-doc-1", "1", "1");
             string file = Site.Scalar("SELECT file_name FROM oa.send_files_annex_files WHERE send_file_msg_id = '" + id + "'").ToString();
             Assert.Equal("附件内容", File.ReadAllText(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "..", "..", "site", file)));

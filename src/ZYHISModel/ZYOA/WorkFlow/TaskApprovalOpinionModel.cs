@@ -2,6 +2,7 @@ namespace ZYHISModel.ZYOA.WorkFlow
 {
     public class TaskApprovalOpinionModel
     {
+        public int Id { get; set; }
         public string ApprovalFlag { get; set; }
         public string ApprovalOpinion { get; set; }
         public string ApprovalPerson { get; set; }

@@ -2,6 +2,7 @@ namespace ZYHISModel.ZYOA.WorkFlow
 {
     public class TaskMsgAnnexFilesModel
     {
+        public int Id { get; set; }
         public string AnnexPerson { get; set; }
         public string FileName { get; set; }
         public string HospitalId { get; set; }
