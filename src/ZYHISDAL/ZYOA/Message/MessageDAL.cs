@@ -35,9 +35,8 @@ namespace ZYHISDAL.ZYOA.Message
         /// </summary>
         public bool Add(MessageRecordModel model)
         {
-            int id = InsertModel("ZYOA.OA.MESSAGE_RECORD", model, Fields);
-            Execute("UPDATE ZYOA.OA.MESSAGE_RECORD SET send_time = convert(varchar(19), getdate(), 120) WHERE id = @p0", id);
-            return id > 0;
+            return Execute("INSERT INTO ZYOA.OA.MESSAGE_RECORD (" + Columns + ") VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, convert(varchar(19), getdate(), 120))",
+                model.MessageClassId, model.MessageTitle, model.MessageContent, model.SourceUser, model.UserGYMSysId, model.MessageToType, model.MessageStatus) > 0;
         }
 
         public bool Update(MessageRecordModel model)
