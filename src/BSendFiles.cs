@@ -462,7 +462,7 @@ namespace IXLETIX
                 #region 修改发文接收人信息
                 string[] AcceptPersonName = get.GetTextValue("AcceptPersonName").Split(',');
                 string[] UserGYMSysId = get.GetTextValue("UserGYMSysId").Split(',');
-                if (UserGYMSysId.Length < 1)//解决编辑提交时，如果收文人没有改变，删除时把之前的收文人删除了，并没有重新添加新的收文人
+                if (get.GetTextValue("UserGYMSysId").Length < 1)//解决编辑提交时，如果收文人没有改变，删除时把之前的收文人删除了，并没有重新添加新的收文人
                 {
                     UserGYMSysId = person;
                 }

@@ -90,7 +90,10 @@ namespace ZYOA.Tests
             Assert.Equal("1", Upload("guid-doc-2", "a.txt", "x"));
             string id = Send("待改公文", "李四", "2", "guid-doc-2");
             Assert.Equal("success", Site.Call("SendFiles", "Update", "1", Fields("ID|" + id + "|FileTitle|已改公文|FileContent|新|IsMsg|0|IsShortMsg|0|AcceptPersonName|王五|UserGYMSysId|3")).Text("result"));
-            Assert.Equal("已改公文|王五", Site.Scalar("SELECT m.send_file_title || '|' || string_agg(p.accept_person_name, ',') FROM oa.send_files_msg m JOIN oa.send_file_accept_person p ON p.send_file_msg_id = m.id WHERE m.id = " + id + " GROUP BY m.send_file_title"));
+            string saved = "SELECT m.send_file_title || '|' || string_agg(p.user_sys_id, ',') FROM oa.send_files_msg m JOIN oa.send_file_accept_person p ON p.send_file_msg_id = m.id WHERE m.id = " + id + " GROUP BY m.send_file_title";
+            Assert.Equal("已改公文|3", Site.Scalar(saved));
+            Site.Call("SendFiles", "Update", "1", Fields("ID|" + id + "|FileTitle|再改公文|FileContent|新|IsMsg|0|IsShortMsg|0|AcceptPersonName|王五|UserGYMSysId|"));
+            Assert.Equal("再改公文|3", Site.Scalar(saved));
             string annex = Site.Scalar("SELECT id FROM oa.send_files_annex_files WHERE send_file_msg_id = '" + id + "'").ToString();
             Assert.Equal("ok", Site.Call("SendFiles", "DelFJ", "1", "ID", annex).Text("re"));
             Assert.Equal(0L, Site.Scalar("SELECT COUNT(*) FROM oa.send_files_annex_files WHERE id = " + annex));

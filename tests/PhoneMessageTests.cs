@@ -79,6 +79,7 @@ namespace ZYOA.Tests
         public void MessagesAreQueuedPerNumberSearchedAndDeleted()
         {
             AddContact("收信己", "13700000006", "46", "0");
+            AddContact("收信庚", "13700000006", "47", "0");
             Assert.Equal("ok", Site.Call("PhoneMessage", "SavePhoneMessages", "1", "MessageContent", "周五开会", "PhoneNumbers", "13700000006,13700000007").Text("re"));
             Assert.Equal(2L, Site.Scalar("SELECT COUNT(*) FROM oa.phone_message WHERE message_content = '周五开会' AND send_flag = 0"));
             var found = Site.Call("PhoneMessage", "SearchPhoneMessages", "1", Fields("PageIndex|1|PageSize|10|dtm1|2026-01-01|dtm2|2099-01-01|inputstr|周五开会"));

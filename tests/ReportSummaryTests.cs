@@ -37,6 +37,7 @@ namespace ZYOA.Tests
             Assert.DoesNotContain("张三草稿乙", mine);
             Assert.DoesNotContain("李四报告丙", mine);
             Assert.Equal("0", Site.Call("WorkReport", "QueryData", "1", Fields("BeginTime||EndTime||ReportTitle|不存在|WriteReportPerson||ReportFlag||PageSize|50|PageIndex|1")).Text("recordCounts"));
+            Assert.Equal("0", Site.Call("WorkReport", "QueryData", "99", Fields("BeginTime||EndTime||ReportTitle||WriteReportPerson||ReportFlag||PageSize|50|PageIndex|1")).Text("recordCounts"));
             var sentToMe = Site.Call("WorkReportLead", "QueryData", "3", Fields("BeginTime||EndTime||ReportTitle||WriteReportPerson||DeptName||AcceptStatus|0|PageSize|50|PageIndex|1"));
             Assert.Contains("<report_title>张三报告甲</report_title>", sentToMe.ToString());
             Assert.DoesNotContain("张三草稿乙", sentToMe.ToString());
@@ -90,6 +91,7 @@ namespace ZYOA.Tests
             Assert.Contains("<td>月度总结</td><td>张三十二月总结</td><td>张三</td>", list);
             Assert.Contains("<td>李四,王五</td>", list);
             Assert.Equal("0", Site.Call("WorkSummary", "QueryData", "1", Fields("BeginTime||EndTime||SummaryTitle|张三十二月总结|PlanTypeName|1|PageSize|50|PageIndex|1")).Text("recordCounts"));
+            Assert.Equal("0", Site.Call("WorkSummary", "QueryData", "99", Fields("BeginTime||EndTime||SummaryTitle||PlanTypeName||PageSize|50|PageIndex|1")).Text("recordCounts"));
             Assert.Equal("false", Site.Call("WorkSummary", "IsAccept", "1", "id", id).Text("state"));
             string row = Row("work_summary_accept_person", "work_summary_msg_id", id, "2");
             Assert.Contains("张三十二月总结", Site.Call("WorkSummaryManage", "QueryData", "2", Fields("BeginTime||EndTime||PlanTypeName|3|PlanWriter|张|DeptName|内|PageSize|50|PageIndex|1")).Text("WorkPlanManageList"));

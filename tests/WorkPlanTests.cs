@@ -51,6 +51,7 @@ namespace ZYOA.Tests
             Assert.Contains("张三查询计划", Site.Call("WorkPlan", "QueryData", "1", Fields("BeginTime|" + DateTime.Now.ToString("yyyy-MM-dd")
                 + "|EndTime|" + DateTime.Now.ToString("yyyy-MM-dd") + "|PlanTypeName|1|PlanWriter|张|DeptName|内|PageSize|50|PageIndex|1")).Text("WorkPlanList"));
             Assert.Equal("0", Site.Call("WorkPlan", "QueryData", "1", Fields("BeginTime||EndTime|2000-01-01|PlanTypeName||PlanWriter||DeptName||PageSize|50|PageIndex|1")).Text("recordCounts"));
+            Assert.Equal("0", Site.Call("WorkPlan", "QueryData", "99", Fields(NoFilter)).Text("recordCounts"));
         }
 
         [Fact]
@@ -94,6 +95,7 @@ namespace ZYOA.Tests
             var reader = Site.Call("WorkPlanManage", "GetModel", "2", "id", row, "id1", id);
             Assert.Equal("李四【lisi】，王五【wangwu】|同意", reader.Text("AcceptPersons") + "|" + reader.Text("myOption"));
             Assert.Contains("已处理", Site.Call("WorkPlanManage", "QueryData", "2", Fields(NoFilter)).Text("WorkPlanManageList"));
+            Assert.Equal("0", Site.Call("WorkPlanManage", "QueryData", "99", Fields(NoFilter)).Text("recordCounts"));
         }
 
         [Fact]

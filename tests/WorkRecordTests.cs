@@ -61,6 +61,7 @@ namespace ZYOA.Tests
         {
             Assert.Equal("1", Site.Call("DieDiscussRecord", "QueryUser", "1", "SelectInputStr", "zhang").Element("rows").Element("row").Element("key").Value);
             Assert.Equal("ZY0002", Site.Call("DieDiscussRecord", "QueryPatient", "1", "SelectInputStr", "钱").Element("rows").Element("row").Element("key").Value);
+            Assert.Equal("ZY0001", Site.Call("DieDiscussRecord", "QueryPatient", "1", "SelectInputStr", "zy0001").Element("rows").Element("row").Element("key").Value);
             Assert.Equal("I21.9", Site.Call("DieDiscussRecord", "QueryDiagnosis", "1", "SelectInputStr", "JXX").Element("rows").Element("row").Element("key").Value);
             Assert.Equal("ZY0001", Site.Call("NursingCheckRoomRecord", "QueryInPatient", "1", "SelectInputStr", "ZL").Element("rows").Element("row").Element("key").Value);
             Assert.Equal("D02", Site.Call("SafeWorkCheckRecord", "QueryDept", "1", "SelectInputStr", "外").Element("rows").Element("row").Element("key").Value);

@@ -87,7 +87,7 @@ namespace IXLETIX.WorkPlan
                 userName = user.UserName;
             }
             //登陆人员只能查看自己的工作计划,通过用户ID查找
-            queryBuilder.Append("user_id='" + user.UserId + "' and hospital_id='" + hisDataObj.HospitalId + "' ");
+            queryBuilder.Append("user_id='" + userId + "' and hospital_id='" + hisDataObj.HospitalId + "' ");
 
             if (!String.IsNullOrEmpty(BeginTime))
                 queryBuilder.Append(" And convert(varchar(10),plan_write_date,120) >='" + BeginTime.Replace("'", "''") + "'");

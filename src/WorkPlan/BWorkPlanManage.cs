@@ -79,7 +79,7 @@ namespace IXLETIX.WorkPlan
                 UserID = user.UserId;
                 UserName = user.UserName;
             }
-            sb.Append("user_id='" + user.UserId + "' and hospital_id='" + hisDataObj.HospitalId + "' ");
+            sb.Append("user_id='" + UserID + "' and hospital_id='" + hisDataObj.HospitalId + "' ");
             if (!string.IsNullOrEmpty(BeginTime))
             {
                 sb.Append(" And convert(varchar(10),plan_write_date,120) >='" + SqlEscape(BeginTime) + "'");

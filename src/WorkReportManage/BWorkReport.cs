@@ -72,7 +72,7 @@ namespace IXLETIX.WorkReportManage
                 userId = systemUser.UserId;
                 userName = systemUser.UserName;
             }
-            strDefaultWhere.Append("user_id='" + systemUser.UserId + "' and hospital_id='" + hisDataObj.HospitalId + "' ");
+            strDefaultWhere.Append("user_id='" + userId + "' and hospital_id='" + hisDataObj.HospitalId + "' ");
 
             if (!string.IsNullOrEmpty(beginTime))
             {

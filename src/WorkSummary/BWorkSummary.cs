@@ -97,7 +97,7 @@ namespace IXLETIX.WorkSummary
                 userId = user.UserId;
                 userName = user.UserName;
             }
-            _queryStr.Append("user_id='" + user.UserId + "' and hospital_id='" + hisDataObj.HospitalId + "' ");
+            _queryStr.Append("user_id='" + userId + "' and hospital_id='" + hisDataObj.HospitalId + "' ");
 
             if (!string.IsNullOrEmpty(summaryTypeName))
             {

@@ -11,7 +11,8 @@ namespace ZYHISDAL.ZYOA.MessageManage
         /// <summary>
         /// A为短信，USER_NAME为该号码的联系人
         /// </summary>
-        private const string SelectMessage = "SELECT A.*, B.USER_NAME FROM ZYOA.OA.PHONE_MESSAGE A LEFT JOIN ZYOA.OA.PHONE_USER B ON A.SEND_PHONENUM = B.USER_PHONENUM WHERE 1=1";
+        private const string SelectMessage = "SELECT A.*, (SELECT MIN(B.USER_NAME) FROM ZYOA.OA.PHONE_USER B WHERE B.USER_PHONENUM = A.SEND_PHONENUM) AS USER_NAME"
+            + " FROM ZYOA.OA.PHONE_MESSAGE A WHERE 1=1";
 
         public PhoneMessageModel GetModel(string id)
         {
