@@ -331,7 +331,7 @@ namespace IXLETIX
                 bool result = acceptFilesBll.SaveAcceptPerson(sendFilesPersonModel, strWhere);
                 if (result == false)
                 {
-                    return;
+                    ajaxSend.AddTextParam(AjaxResultArgu, "fail");
                 }
             }
             ajaxSend.Send(response);
@@ -351,6 +351,11 @@ namespace IXLETIX
             SendFileAcceptPersonModel sendFilesPersonModel = acceptFilesBll.GetSendFilesPersonModel(id);
             DataSet ds = acceptFilesBll.GetAcceptPersonList(" send_file_msg_id = " + id + " AND user_id = " + usrid);
 
+            if (sendFilesPersonModel == null || ds.Tables[0].Rows.Count == 0)
+            {
+                throw new Exception("没有该信息！");
+            }
+
             sendFilesPersonModel.Id = Convert.ToInt32(ds.Tables[0].Rows[0]["ID"]);
             sendFilesPersonModel.SendFileMsgId = Convert.ToInt32(ds.Tables[0].Rows[0]["send_file_msg_id"]);
             sendFilesPersonModel.AcceptPersonName = Convert.ToString(ds.Tables[0].Rows[0]["accept_person_name"]);
@@ -360,11 +365,6 @@ namespace IXLETIX
             sendFilesPersonModel.AcceptStatus = Convert.ToString(ds.Tables[0].Rows[0]["accept_status"]);
             sendFilesPersonModel.ProcessDate = Convert.ToString(ds.Tables[0].Rows[0]["process_date"]);
             sendFilesPersonModel.HospitalId = Convert.ToString(ds.Tables[0].Rows[0]["hospital_id"]);
-
-            if (sendFilesPersonModel == null)
-            {
-                throw new Exception("没有该信息！");
-            }
 
             string strWhere = "";
 

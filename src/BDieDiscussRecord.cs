@@ -89,12 +89,12 @@ namespace IXLETIX
             {
                 sb.Append("<tr id = '" + dr["ID"] + "' onclick=trClickFun(this) ondblclick=DisplayDialog('" + dr["ID"] + "')>");
                 sb.Append("<td><input type='checkbox' /></td>");
-                sb.Append("<td>" + dr["record_date"] + "</td>");
-                sb.Append("<td>" + dr["PRESIDER_NAME"] + "</td>");
-                sb.Append("<td>" + dr["join_person"] + "</td>");
-                sb.Append("<td>" + dr["patient"] + "</td>");
-                sb.Append("<td>" + dr["pat_in_hos_code"] + "</td>");
-                sb.Append("<td>" + dr["diagnosis_name"] + "</td>");
+                sb.Append("<td>" + HttpUtility.HtmlEncode(dr["record_date"].ToString()) + "</td>");
+                sb.Append("<td>" + HttpUtility.HtmlEncode(dr["PRESIDER_NAME"].ToString()) + "</td>");
+                sb.Append("<td>" + HttpUtility.HtmlEncode(dr["join_person"].ToString()) + "</td>");
+                sb.Append("<td>" + HttpUtility.HtmlEncode(dr["patient"].ToString()) + "</td>");
+                sb.Append("<td>" + HttpUtility.HtmlEncode(dr["pat_in_hos_code"].ToString()) + "</td>");
+                sb.Append("<td>" + HttpUtility.HtmlEncode(dr["diagnosis_name"].ToString()) + "</td>");
                 sb.Append("</tr>");
             }
             return sb.ToString();

@@ -74,12 +74,12 @@ namespace IXLETIX
             {
                 sb.Append("<tr id = '" + dr["ID"] + "' onclick=trClickFun(this) ondblclick=DisplayDialog('" + dr["ID"] + "')>");
                 sb.Append("<td><input type='checkbox' /></td>");
-                sb.Append("<td>" + dr["bed_no"] + "</td>");
-                sb.Append("<td>" + dr["patient_name"] + "</td>");
-                sb.Append("<td>" + dr["diagnosis"] + "</td>");
-                sb.Append("<td>" + dr["check_person_name"] + "</td>");
-                sb.Append("<td>" + dr["check_time"] + "</td>");
-                sb.Append("<td>" + dr["join_count"] + "</td>");
+                sb.Append("<td>" + HttpUtility.HtmlEncode(dr["bed_no"].ToString()) + "</td>");
+                sb.Append("<td>" + HttpUtility.HtmlEncode(dr["patient_name"].ToString()) + "</td>");
+                sb.Append("<td>" + HttpUtility.HtmlEncode(dr["diagnosis"].ToString()) + "</td>");
+                sb.Append("<td>" + HttpUtility.HtmlEncode(dr["check_person_name"].ToString()) + "</td>");
+                sb.Append("<td>" + HttpUtility.HtmlEncode(dr["check_time"].ToString()) + "</td>");
+                sb.Append("<td>" + HttpUtility.HtmlEncode(dr["join_count"].ToString()) + "</td>");
                 sb.Append("</tr>");
             }
             return sb.ToString();

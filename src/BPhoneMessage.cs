@@ -613,7 +613,7 @@ namespace IXLETIX
                 // group id.
                 strHtmlCode.Append("<td ><a href='#' onclick=SelectUsers('" + dr["ID"] + "','WH') >维护群组</a>" + 
                     "&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;" + 
-                    "<a href='#' onclick=SelectUsers('" + dr["ID"] + "','CK')>查看群组<a/></td>");
+                    "<a href='#' onclick=SelectUsers('" + dr["ID"] + "','CK')>查看群组</a></td>");
                 strHtmlCode.Append("</tr>");
             }
             return strHtmlCode.ToString();
@@ -633,10 +633,13 @@ namespace IXLETIX
                 pum.ID = Convert.ToInt32(zxa.GetTextValue("ID"));
                 pum.GroupName = zxa.GetTextValue("GroupName");
                 pum.FlagInvalid = zxa.GetTextValue("FlagInvalid");
+                bool saved;
                 if (pum.ID == -1)
-                    pub.Add(pum); 
+                    saved = pub.Add(pum); 
                 else
-                    pub.Update(pum);
+                    saved = pub.Update(pum);
+                if (!saved)
+                    throw (new Exception("保存失败！"));
             }
             catch (Exception ex)
             {

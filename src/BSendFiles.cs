@@ -70,6 +70,11 @@ namespace IXLETIX
         }
 
         /// <summary>
+        /// 服务器会执行的文件类型，不允许上传
+        /// </summary>
+        private static readonly string[] ScriptExtensions = { ".aspx", ".asmx", ".ashx", ".axd", ".soap", ".rem", ".svc", ".asp", ".cshtml", ".vbhtml", ".config" };
+
+        /// <summary>
         /// 转义SQL字符串中的单引号
         /// </summary>
         private static string SqlText(string value)
@@ -448,14 +453,14 @@ namespace IXLETIX
                 if (response_sendMsg == false)
                 {
                     transfer.RollbackTran();
-                    return;
+                    throw new Exception("修改失败！");
                 }
 
                 response_sendPerson = sendfielsbll.DeleteSendPerson(condition);
                 if (response_sendPerson == false)
                 {
                     transfer.RollbackTran();
-                    return;
+                    throw new Exception("修改失败！");
                 }
 
 
@@ -481,7 +486,7 @@ namespace IXLETIX
                     if (response_inserPerson == false)
                     {
                         transfer.RollbackTran();
-                        return;
+                        throw new Exception("修改失败！");
                     }
                 }
 
@@ -493,6 +498,7 @@ namespace IXLETIX
             catch (Exception e)
             {
                 transfer.RollbackTran();
+                send.AddTextParam("result", "fail");
             }
             send.Send(response);
 
@@ -513,7 +519,7 @@ namespace IXLETIX
             string id = get.GetTextValue("ID");
             string condition = " ID IN (" + SqlIdList(id) + ")";
             string condition1 = " send_file_msg_id IN ('" + SqlIdList(id).Replace(",", "','") + "')";
-            ISendFilesBLL sendfilesbll = new SendFilesBLL(hisDataObj);
+            ISendFilesBLL sendfilesbll = new SendFilesBLL(transfer, hisDataObj);
             ZYHISModel.ZYOA.SendFilesMsgModel SendFilesMsgModel = new ZYHISModel.ZYOA.SendFilesMsgModel();
             ZYHISModel.ZYOA.SendFileAcceptPersonModel SendFileAcceptPersonModel = new ZYHISModel.ZYOA.SendFileAcceptPersonModel();
             ZYHISModel.ZYOA.SendFilesAnnexFilesModel SendFilesAnnexFilesModel = new ZYHISModel.ZYOA.SendFilesAnnexFilesModel();
@@ -526,6 +532,8 @@ namespace IXLETIX
                     transfer.RollbackTran();
 
                     send.AddTextParam("result", "fail");
+                    send.Send(response);
+                    return;
                 }
                 response_sp = sendfilesbll.DeleteSendPerson(condition1);
                 if (response_sp == false)
@@ -533,6 +541,8 @@ namespace IXLETIX
                     transfer.RollbackTran();
 
                     send.AddTextParam("result", "fail");
+                    send.Send(response);
+                    return;
                 }
                 response_sa = sendfilesbll.DeleteSendAnnexFiles(condition1);
                 if (response_sa == false)
@@ -540,8 +550,11 @@ namespace IXLETIX
                     transfer.RollbackTran();
 
                     send.AddTextParam("result", "fail");
+                    send.Send(response);
+                    return;
                 }
                 #endregion
+                transfer.ExecuteAll();
                 send.AddTextParam("result", "success");
             }
             catch (Exception e)
@@ -586,6 +599,8 @@ namespace IXLETIX
                     fileName = fileName.Substring(fileName.LastIndexOf('\\') + 1);
                 else if (fileName.IndexOf('/') > -1)
                     fileName = fileName.Substring(fileName.LastIndexOf('/') + 1);
+                if (Array.IndexOf(ScriptExtensions, Path.GetExtension(fileName.TrimEnd('.', ' ')).ToLowerInvariant()) >= 0)
+                    throw new Exception("不允许上传该类型的文件！");
 
                 string fileguid = Guid.NewGuid().ToString();
                 string clientpath = "uploadFiles/" + fileguid + "/";

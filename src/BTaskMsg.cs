@@ -93,10 +93,10 @@ namespace IXLETIX
                     {
                         str.Append("<tr id = '" + dr["ID"] + "' onclick=trClickFun(this) ondblclick=DisplayDialog('" + dr["ID"] + "') style='cursor:hand;'>");
                         str.Append("<td><input type='checkbox' /></td>");
-                        str.Append("<td>" + dr["work_flow_name"] + "</td>");
-                        str.Append("<td>" + dr["task_title"] + "</td>");
-                        str.Append("<td>" + dr["user_name"] + "</td>");
-                        str.Append("<td>" + dr["write_time"] + "</td>");
+                        str.Append("<td>" + HttpUtility.HtmlEncode(dr["work_flow_name"].ToString()) + "</td>");
+                        str.Append("<td>" + HttpUtility.HtmlEncode(dr["task_title"].ToString()) + "</td>");
+                        str.Append("<td>" + HttpUtility.HtmlEncode(dr["user_name"].ToString()) + "</td>");
+                        str.Append("<td>" + HttpUtility.HtmlEncode(dr["write_time"].ToString()) + "</td>");
                         str.Append("<td>" + (dr["task_status"].ToString() == "1" ? "已提交" : "未提交") + "</td>");
                         str.Append("</tr>");
                     }
@@ -105,10 +105,10 @@ namespace IXLETIX
                     foreach (DataRow dr in dt.Rows)
                     {
                         str.Append("<tr id = '" + dr["ID"] + "' onclick=trClickFun(this) ondblclick=DisplayDialog('" + dr["ID"] + "','" + dr["is_back"] + "') style='cursor:hand;'>");
-                        str.Append("<td>" + dr["work_flow_name"] + "</td>");
-                        str.Append("<td>" + dr["task_title"] + "</td>");
-                        str.Append("<td>" + dr["user_name"] + "</td>");
-                        str.Append("<td>" + dr["begin_time"] + "</td>");
+                        str.Append("<td>" + HttpUtility.HtmlEncode(dr["work_flow_name"].ToString()) + "</td>");
+                        str.Append("<td>" + HttpUtility.HtmlEncode(dr["task_title"].ToString()) + "</td>");
+                        str.Append("<td>" + HttpUtility.HtmlEncode(dr["user_name"].ToString()) + "</td>");
+                        str.Append("<td>" + HttpUtility.HtmlEncode(dr["begin_time"].ToString()) + "</td>");
                         str.Append("<td>未处理</td>");
                         str.Append("</tr>");
                     }
@@ -117,12 +117,12 @@ namespace IXLETIX
                     foreach (DataRow dr in dt.Rows)
                     {
                         str.Append("<tr id = '" + dr["ID"] + "' onclick=trClickFun(this) ondblclick=DisplayDialog('" + dr["ID"] + "') style='cursor:hand;'>");
-                        str.Append("<td>" + dr["work_flow_name"] + "</td>");
-                        str.Append("<td>" + dr["task_title"] + "</td>");
-                        str.Append("<td>" + dr["user_name"] + "</td>");
-                        str.Append("<td>" + dr["begin_time"] + "</td>");
-                        str.Append("<td>" + dr["approval_person"] + "</td>");
-                        str.Append("<td>" + dr["approval_time"] + "</td>");
+                        str.Append("<td>" + HttpUtility.HtmlEncode(dr["work_flow_name"].ToString()) + "</td>");
+                        str.Append("<td>" + HttpUtility.HtmlEncode(dr["task_title"].ToString()) + "</td>");
+                        str.Append("<td>" + HttpUtility.HtmlEncode(dr["user_name"].ToString()) + "</td>");
+                        str.Append("<td>" + HttpUtility.HtmlEncode(dr["begin_time"].ToString()) + "</td>");
+                        str.Append("<td>" + HttpUtility.HtmlEncode(dr["approval_person"].ToString()) + "</td>");
+                        str.Append("<td>" + HttpUtility.HtmlEncode(dr["approval_time"].ToString()) + "</td>");
                         str.Append("<td>" + (dr["approval_flag"].ToString() == "1" ? "是" : "否") + "</td>");
                         str.Append("</tr>");
                     }
@@ -131,9 +131,9 @@ namespace IXLETIX
                     foreach (DataRow dr in dt.Rows)
                     {
                         str.Append("<tr id = '" + dr["ID"] + "' onclick=trClickFun(this) ondblclick=DisplayDialog('" + dr["ID"] + "') style='cursor:hand;'>");
-                        str.Append("<td>" + dr["work_flow_name"] + "</td>");
-                        str.Append("<td>" + dr["task_title"] + "</td>");
-                        str.Append("<td>" + dr["finish_time"] + "</td>");
+                        str.Append("<td>" + HttpUtility.HtmlEncode(dr["work_flow_name"].ToString()) + "</td>");
+                        str.Append("<td>" + HttpUtility.HtmlEncode(dr["task_title"].ToString()) + "</td>");
+                        str.Append("<td>" + HttpUtility.HtmlEncode(dr["finish_time"].ToString()) + "</td>");
                         str.Append("</tr>");
                     }
                     break;
@@ -141,18 +141,41 @@ namespace IXLETIX
                     foreach (DataRow dr in dt.Rows)
                     {
                         str.Append("<tr id = '" + dr["ID"] + "' onclick=trClickFun(this) ondblclick=DisplayDialog('" + dr["ID"] + "') style='cursor:hand;'>");
-                        str.Append("<td>" + dr["work_flow_name"] + "</td>");
-                        str.Append("<td>" + dr["task_title"] + "</td>");
-                        str.Append("<td>" + dr["current_node_name"] + "</td>");
-                        str.Append("<td>" + dr["db_executor_name"] + "</td>");
-                        str.Append("<td>" + dr["next_node_name"] + "</td>");
-                        str.Append("<td>" + dr["executor_name"] + "</td>");
+                        str.Append("<td>" + HttpUtility.HtmlEncode(dr["work_flow_name"].ToString()) + "</td>");
+                        str.Append("<td>" + HttpUtility.HtmlEncode(dr["task_title"].ToString()) + "</td>");
+                        str.Append("<td>" + HttpUtility.HtmlEncode(dr["current_node_name"].ToString()) + "</td>");
+                        str.Append("<td>" + HttpUtility.HtmlEncode(dr["db_executor_name"].ToString()) + "</td>");
+                        str.Append("<td>" + HttpUtility.HtmlEncode(dr["next_node_name"].ToString()) + "</td>");
+                        str.Append("<td>" + HttpUtility.HtmlEncode(dr["executor_name"].ToString()) + "</td>");
                         str.Append("</tr>");
                     }
                     break;
             }
             return str.ToString();
         }
+
+        /// <summary>
+        /// 任务是否为当前用户的待办：流转中，且当前节点的执行人是该用户、其角色或其科室
+        /// </summary>
+        private bool IsToDo(ITaskMsgBLL bll, ISystemUserBL UserBLL, int taskId)
+        {
+            SystemUser user = UserBLL.GetSystemUserById(hisDataObj.UserGYMSysId);
+            string roleStr = "''";
+            string deptStr = "''";
+            foreach (SystemUser sysuser in UserBLL.GetSystemUserByUserId(user.UserId))
+            {
+                roleStr = roleStr + ",'" + sysuser.RoleId + "'";
+                deptStr = deptStr + ",'" + sysuser.DeptId + "'";
+            }
+            DataSet ds = bll.GetListByStrWherePaging("DB", " AND A.ID = " + taskId + " AND A.task_status = '1' AND ((F.executor_type = 0 AND F.user_id = '" + user.UserId
+                + "') OR (F.executor_type=1 AND F.user_id IN (" + roleStr + ")) OR (F.executor_type=2 AND F.user_id IN (" + deptStr + ")))", "1", "1", "");
+            return Convert.ToInt32(ds.Tables[0].Rows[0][0]) > 0;
+        }
+
+        /// <summary>
+        /// 服务器会执行的文件类型，不允许上传
+        /// </summary>
+        private static readonly string[] ScriptExtensions = { ".aspx", ".asmx", ".ashx", ".axd", ".soap", ".rem", ".svc", ".asp", ".cshtml", ".vbhtml", ".config" };
 
         /// <summary>
         /// 转义SQL字符串值中的单引号
@@ -309,6 +332,9 @@ namespace IXLETIX
                 {
                     model = TaskBLL.GetModel(model.Id.ToString());
                     ApprovalModel.WorkFlowNodeId = model.WorkFlowNodeId;
+                    //发起人只能修改自己的任务，审批人只能处理自己的待办任务
+                    if (!(type == "FQ" ? model.UserId == UserBLL.GetSystemUserById(hisDataObj.UserGYMSysId).UserId : IsToDo(TaskBLL, UserBLL, model.Id)))
+                        throw new Exception("无权处理该任务！");
                 }
 
                 if (type == "FQ")
@@ -417,6 +443,10 @@ namespace IXLETIX
             try
             {
                 string ids = SqlIdList(m_xmlGet.GetTextValue("ids")); //ids
+                //只能删除自己发起的任务
+                SystemUser user = new SystemUserBL(hisDataObj).GetSystemUserById(hisDataObj.UserGYMSysId);
+                if (TaskBLL.GetList(" ID IN (" + ids + ") AND user_id <> '" + SqlText(user.UserId) + "'").Tables[0].Rows.Count > 0)
+                    throw new Exception("无权删除其他人的任务！");
                 //附件
                 string condition = " task_msg_id IN (" + ids + ")";
                 DataSet ds = TaskMsgAnnexFilesBLL.GetList(condition);
@@ -512,6 +542,8 @@ namespace IXLETIX
                 {//路径中含有/
                     fileName = fileName.Substring(fileName.LastIndexOf('/') + 1);
                 }
+                if (Array.IndexOf(ScriptExtensions, Path.GetExtension(fileName.TrimEnd('.', ' ')).ToLowerInvariant()) >= 0)
+                    throw new Exception("不允许上传该类型的文件！");
                 //获取文件夹
                 string fileGuid = Guid.NewGuid().ToString();
                 string path="uploadFiles/" + fileGuid + "/";
@@ -573,7 +605,7 @@ namespace IXLETIX
                     StringBuilder htmlCode = new StringBuilder();
                     foreach (DataRow dr in ds.Tables[0].Rows)
                     {
-                        htmlCode.Append("<option value='" + dr["ID"] + "'>" + dr["flow_name"] + "</option>");
+                        htmlCode.Append("<option value='" + dr["ID"] + "'>" + HttpUtility.HtmlEncode(dr["flow_name"].ToString()) + "</option>");
                     }
                     m_xmlSend.AddTextParam("htmlCode", htmlCode.ToString());
                 }
@@ -662,7 +694,7 @@ namespace IXLETIX
                     StringBuilder htmlCode = new StringBuilder();
                     foreach (DataRow dr in ds.Tables[0].Rows)
                     {
-                        htmlCode.Append("<option value='" + dr["ID"] + "'>" + dr["flow_name"] + "</option>");
+                        htmlCode.Append("<option value='" + dr["ID"] + "'>" + HttpUtility.HtmlEncode(dr["flow_name"].ToString()) + "</option>");
                     }
                     m_xmlSend.AddTextParam("htmlCode", htmlCode.ToString());
                 }
@@ -712,7 +744,7 @@ namespace IXLETIX
                 response.WriteFile(file.FullName);
 
                 response.Flush();
-                response.End();
+                HttpContext.Current.ApplicationInstance.CompleteRequest();
             }
         }
 

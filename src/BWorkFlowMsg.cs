@@ -181,6 +181,7 @@ namespace IXLETIX
                 if (!opinionBLL.Del(strWhere)) throw new Exception("删除审批意见失败！");
                 strWhere = " work_flow_msg_id IN (" + id + ") AND task_status = '1'";
                 if (!taskMsgBLL.Del(strWhere)) throw new Exception("删除任务信息失败！");
+                trans.ExecuteAll();
                 if (fileSet != null && fileSet.Tables.Count > 0 && fileSet.Tables[0].Rows.Count > 0)
                 {
                     foreach (DataRow dr in fileSet.Tables[0].Rows)
@@ -188,7 +189,6 @@ namespace IXLETIX
                         System.IO.File.Delete(server.MapPath("~/" + dr["file_name"]));
                     }
                 }
-                trans.ExecuteAll();
             }
             catch (Exception e)
             {

@@ -35,6 +35,7 @@ namespace SqlServerStandIn
             code = Regex.Replace(code, @"\[(\w+)\]", "$1");
             code = Regex.Replace(code, @"\bgetdate\s*\(\s*\)", "LOCALTIMESTAMP(0)", RegexOptions.IgnoreCase);
             code = Regex.Replace(code, @"\bscope_identity\s*\(\s*\)", "lastval()", RegexOptions.IgnoreCase);
+            code = Regex.Replace(code, @"@@identity\b", "lastval()", RegexOptions.IgnoreCase);
             code = Regex.Replace(code, @"\bisnull\s*\(", "coalesce(", RegexOptions.IgnoreCase);
             code = Regex.Replace(code, @"\blike\b", "ILIKE", RegexOptions.IgnoreCase);
             return code;

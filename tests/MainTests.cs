@@ -58,5 +58,18 @@ namespace ZYOA.Tests
             Assert.Contains("出现错误", response.Content.ReadAsStringAsync().Result);
             Assert.Equal(before + 1, (long)Site.Scalar("SELECT COUNT(*) FROM oa.error_log WHERE source = 'BMain'"));
         }
+
+        [Theory]
+        [InlineData("WorkPlanManage", "QueryData")]
+        [InlineData("WorkPlanType", "QueryItem")]
+        [InlineData("WorkReportLead", "QueryData")]
+        [InlineData("GraveSickmanRescueRecord", "QueryData")]
+        [InlineData("NursingQuality", "QueryData")]
+        public void AListWithAnEmptyPageSizeIsLoggedAndAnswersAServerError(string bound, string para)
+        {
+            long before = (long)Site.Scalar("SELECT COUNT(*) FROM oa.error_log WHERE source = 'B" + bound + "'");
+            Assert.Contains("出现错误", Site.Post(bound, para, "1", new System.Net.Http.StringContent("<root><PageSize></PageSize><PageIndex>1</PageIndex></root>")));
+            Assert.Equal(before + 1, (long)Site.Scalar("SELECT COUNT(*) FROM oa.error_log WHERE source = 'B" + bound + "'"));
+        }
     }
 }

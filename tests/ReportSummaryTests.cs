@@ -49,6 +49,7 @@ namespace ZYOA.Tests
             string id = AddReport("1", "待审报告", "李四,王五", "2,3");
             Assert.Equal("false", Site.Call("WorkReport", "IsAccept", "1", "id", id).Text("state"));
             string row = Row("work_report_accept_person", "work_report_msg_id", id, "3");
+            Assert.Equal("false", Site.Call("WorkReportLead", "UpdateRecord", "2", "id", row, "ReportObjectOpinion1", "代阅", "flag_save_submit", "submit").Text("state"));
             Assert.Equal("true", Site.Call("WorkReportLead", "UpdateRecord", "3", "id", row, "ReportObjectOpinion1", "已阅", "flag_save_submit", "submit").Text("state"));
             Assert.Equal("true", Site.Call("WorkReport", "IsAccept", "1", "id", id).Text("state"));
             var writer = Site.Call("WorkReport", "GetModel", "1", "id", id);
@@ -64,6 +65,8 @@ namespace ZYOA.Tests
         {
             string id = AddReport("1", "待改报告", "李四", "2");
             string date = Site.Scalar("SELECT report_date FROM oa.work_report_msg WHERE id = " + id).ToString();
+            Assert.Equal("false", Site.Call("WorkReport", "UpdateRecord", "1", Fields("id|" + id + "|ReportTitle|失败报告|ReportContent|新|ReportFlag|1|ReportObjectName|离职者|userSysIds|99")).Text("state"));
+            Assert.Equal("待改报告|李四", Site.Scalar("SELECT report_title || '|' || (SELECT string_agg(report_object_name, ',') FROM oa.work_report_accept_person WHERE work_report_msg_id = " + id + ") FROM oa.work_report_msg WHERE id = " + id));
             Assert.Equal("true", Site.Call("WorkReport", "UpdateRecord", "1", Fields("id|" + id + "|ReportTitle|已改报告|ReportContent|新|ReportFlag|1|ReportObjectName|王五|userSysIds|3")).Text("state"));
             string newId = Site.Scalar("SELECT id FROM oa.work_report_msg WHERE report_title = '已改报告'").ToString();
             Assert.Equal(date, Site.Scalar("SELECT report_date FROM oa.work_report_msg WHERE id = " + newId));
@@ -79,6 +82,7 @@ namespace ZYOA.Tests
         {
             string id = AddReport("2", "直接增删领导", "张三", "1");
             Assert.Equal("true", Site.Call("WorkReportLead", "AddRecord", "2", Fields("WorkReportMsgId|" + id + "|ReportObjectName|王五|AcceptStatus|0|UserGYMSysId|3|UserId|1003|HospitalId|0001")).Text("state"));
+            Assert.Equal("false", Site.Call("WorkReportLead", "DeleteRecord", "3", "ids", Row("work_report_accept_person", "work_report_msg_id", id, "1")).Text("state"));
             Assert.Equal("true", Site.Call("WorkReportLead", "DeleteRecord", "2", "ids", Row("work_report_accept_person", "work_report_msg_id", id, "1")).Text("state"));
             Assert.Equal("王五", Site.Scalar("SELECT string_agg(report_object_name, ',') FROM oa.work_report_accept_person WHERE work_report_msg_id = " + id));
         }
@@ -94,6 +98,7 @@ namespace ZYOA.Tests
             Assert.Equal("0", Site.Call("WorkSummary", "QueryData", "99", Fields("BeginTime||EndTime||SummaryTitle||PlanTypeName||PageSize|50|PageIndex|1")).Text("recordCounts"));
             Assert.Equal("false", Site.Call("WorkSummary", "IsAccept", "1", "id", id).Text("state"));
             string row = Row("work_summary_accept_person", "work_summary_msg_id", id, "2");
+            Assert.Equal("false", Site.Call("WorkSummaryManage", "UpdateRecord", "3", "id", row, "AcceptOptions", "代填", "flag_save_submit", "submit").Text("state"));
             Assert.Contains("张三十二月总结", Site.Call("WorkSummaryManage", "QueryData", "2", Fields("BeginTime||EndTime||PlanTypeName|3|PlanWriter|张|DeptName|内|PageSize|50|PageIndex|1")).Text("WorkPlanManageList"));
             Assert.Equal("true", Site.Call("WorkSummaryManage", "UpdateRecord", "2", "id", row, "AcceptOptions", "很好", "flag_save_submit", "submit").Text("state"));
             Assert.Equal("true", Site.Call("WorkSummary", "IsAccept", "1", "id", id).Text("state"));
@@ -108,6 +113,8 @@ namespace ZYOA.Tests
         public void SummariesAndTheirRecipientsAreUpdatedAddedAndDeleted()
         {
             string id = AddSummary("1", "待改总结", "李四", "2");
+            Assert.Equal("false", Site.Call("WorkSummary", "UpdateRecord", "1", Fields("id|" + id + "|SummaryTitle|失败总结|SummaryTypeId|3|SummaryType|月度总结|SummaryContent|新|AcceptPersons|离职者|userSysIds|99")).Text("state"));
+            Assert.Equal("待改总结|李四", Site.Scalar("SELECT summary_title || '|' || (SELECT string_agg(accept_person, ',') FROM oa.work_summary_accept_person WHERE work_summary_msg_id = " + id + ") FROM oa.work_summary_msg WHERE id = " + id));
             Assert.Equal("true", Site.Call("WorkSummary", "UpdateRecord", "1", Fields("id|" + id + "|SummaryTitle|已改总结|SummaryTypeId|3|SummaryType|月度总结|SummaryContent|新|AcceptPersons|王五|userSysIds|3")).Text("state"));
             string newId = Site.Scalar("SELECT id FROM oa.work_summary_msg WHERE summary_title = '已改总结'").ToString();
             Assert.Equal("true", Site.Call("WorkSummaryManage", "AddRecord", "1", Fields("WorkSummaryMsgId|" + newId + "|AcceptPerson|李四|AcceptStatus|0|UserGYMSysId|2|UserId|1002|HospitalId|0001")).Text("state"));

@@ -117,6 +117,18 @@ namespace ZYOA.Tests
         }
 
         [Fact]
+        public void OnlyTheStarterEditsOrDeletesATaskAndOnlyItsCurrentExecutorsApproveIt()
+        {
+            string flow = TwoNodeFlow("权限流程");
+            string task = Start(flow, "加班&调休", "none");
+            Assert.Contains("<td>加班&amp;调休</td>", List("3", "FQ"));
+            Assert.NotEqual("ok", Save("2", "FQ", task, "1", "0", "|TaskTitle|改名|TaskIntroduction|说明|WorkFlowMsgId|" + flow + "|WorkFlowName|权限流程|guid|none").Text("re"));
+            Assert.NotEqual("ok", Save("1", "DB", task, "1", "0", "|ApprovalOpinion|同意").Text("re"));
+            Assert.NotEqual("ok", Site.Call("TaskMsg", "Del", "2", "ids", task).Text("re"));
+            Assert.Equal("加班&调休|0|0", Scalar("SELECT task_title || '|' || task_status || '|' || (SELECT COUNT(*) FROM oa.task_approval_opinion WHERE task_msg_id = " + task + ") FROM oa.task_msg WHERE id = " + task));
+        }
+
+        [Fact]
         public void ReturningATaskAtTheRootIsRefusedAndChangesNothing()
         {
             string flow = TwoNodeFlow("退回流程");

@@ -30,6 +30,7 @@ namespace ZYOA.Tests
             string summaries = Site.Call("WorkPlanType", "QueryItem", "1", Fields("TypeName|季度|TypeClass|总结|PageSize|10|PageIndex|1")).Text("TypeName");
             Assert.Contains("季度总结X</td><td>总结类型", summaries);
             Assert.Null(Site.Call("WorkPlanType", "QueryItem", "1", Fields("TypeName|季度|TypeClass|计划|PageSize|10|PageIndex|1")).Text("TypeName"));
+            Assert.Equal(Site.Scalar("SELECT COUNT(*) FROM oa.work_plan_type").ToString(), Site.Call("WorkPlanType", "QueryItem", "1", Fields("TypeName||TypeClass|全部|PageSize|1|PageIndex|1")).Text("RecordCount"));
             Assert.Contains("<option value='" + id + "'>季度总结X</option>", Site.Call("WorkPlanType", "QueryData", "1", "type", "2").Text("TypeName"));
             Assert.Equal("true", Site.Call("WorkPlanType", "UpdateRecord", "1", "id", id, "PlanSummaryName", "季度计划X", "TypeFlag", "1").Text("state"));
             var model = Site.Call("WorkPlanType", "GetModel", "1", "id", id);
@@ -43,7 +44,9 @@ namespace ZYOA.Tests
         {
             string mine = AddPlan("1", "张三查询计划", "李四,王五", "2,3");
             AddPlan("2", "李四查询计划", "张三", "1");
+            AddPlan("1", "门诊&病房计划", "王五", "3");
             string list = Site.Call("WorkPlan", "QueryData", "1", Fields(NoFilter)).Text("WorkPlanList");
+            Assert.Contains("<td>门诊&amp;病房计划</td>", list);
             Assert.Contains("<tr id=" + mine + " ", list);
             Assert.Contains("张三查询计划</td><td>" + DateTime.Now.ToString("yyyy-MM-dd"), list);
             Assert.Contains("<td>李四,王五</td>", list);
@@ -84,6 +87,7 @@ namespace ZYOA.Tests
             string id = AddPlan("1", "审阅计划", "李四,王五", "2,3");
             Assert.Equal("false", Site.Call("WorkPlan", "IsAccept", "1", "id", id).Text("state"));
             string row = AcceptRowId(id, "2");
+            Assert.Equal("false", Site.Call("WorkPlanManage", "UpdateRecord", "3", "id", row, "AcceptOptions", "代填", "flag_save_submit", "submit").Text("state"));
             Assert.Contains("审阅计划", Site.Call("WorkPlanManage", "QueryData", "2", Fields(NoFilter)).Text("WorkPlanManageList"));
             Assert.Equal("true", Site.Call("WorkPlanManage", "UpdateRecord", "2", "id", row, "AcceptOptions", "先存", "flag_save_submit", "save").Text("state"));
             Assert.Equal("false", Site.Call("WorkPlan", "IsAccept", "1", "id", id).Text("state"));
@@ -104,6 +108,7 @@ namespace ZYOA.Tests
             string id = AddPlan("2", "直接增删对象", "张三", "1");
             Assert.Equal("true", Site.Call("WorkPlanManage", "AddRecord", "2", Fields("WorkPlanMsgId|" + id + "|AcceptPerson|王五|AcceptStatus|0|UserGYMSysId|3|UserId|1003|HospitalId|0001")).Text("state"));
             Assert.Contains("直接增删对象", Site.Call("WorkPlanManage", "QueryData", "3", Fields(NoFilter)).Text("WorkPlanManageList"));
+            Assert.Equal("false", Site.Call("WorkPlanManage", "DeleteRecord", "3", "ids", AcceptRowId(id, "1")).Text("state"));
             Assert.Equal("true", Site.Call("WorkPlanManage", "DeleteRecord", "2", "ids", AcceptRowId(id, "3")).Text("state"));
             Assert.Equal("张三", Site.Scalar("SELECT string_agg(accept_person, ',') FROM oa.work_plan_accept_person WHERE work_plan_msg_id = " + id));
         }

@@ -47,6 +47,15 @@ namespace ZYOA.Tests
             Assert.Equal(0L, Site.Scalar("SELECT COUNT(*) FROM oa." + table + " WHERE id IN (" + first + "," + second + ")"));
         }
 
+        [Theory]
+        [InlineData("DieDiscussRecord", "ID|-1|RecordDate|2026-11-09|Presider|2|JoinPerson|王五|PatInHosCode|ZY0001|DiagnosisName|肺炎|DiagnosisCode|J18.9|DiscussMainPoint|要点|Patient|")]
+        [InlineData("NursingCheckRoomRecord", "Id|-1|CheckTime|2026-11-09|BedNo|12|Diagnosis|肺炎|DiagnosisCode|J18.9|CheckPerson|2|JoinCount|3|JoinPersonSign|王五|CheckRoomRecord|查房|PatientName|")]
+        public void PatientNamesAreShownAsTextInTheList(string bound, string form)
+        {
+            Assert.Equal("ok", Site.Call(bound, "Save", "2", Fields(form + "赵&六")).Text("re"));
+            Assert.Contains("<td>赵&amp;六</td>", Search(bound, "1", "dtm1|2026-11-09|dtm2|2026-11-09|dept||inputstr|"));
+        }
+
         [Fact]
         public void ANonNumericIdAnswersItsErrorAndSavesNothing()
         {

@@ -51,9 +51,10 @@ namespace IXLETIX.WorkPlan
                         break;
                 }
             }
-            catch
+            catch (Exception ex)
             {
-
+                ZYHISDAL.ErrorLog.AddErrorLog("1", ex, this.GetType().Name);
+                throw new Exception("出现错误");
             }
         }
 
@@ -492,14 +493,14 @@ namespace IXLETIX.WorkPlan
                 sb.Append("<tr id=" + row[0].ToString() + " onclick='trClickFun(this)'>");
                 sb.Append("<td  style=\"display:none\" >" + row[0].ToString() + "</td>");
                 sb.Append("<td><input type='checkbox' /></td>");
-                sb.Append("<td>" + row["plan_type_name"] + "</td>");
-                sb.Append("<td>" + row["plan_writer"] + "</td>");
-                sb.Append("<td>" + row["dept_name"] + "</td>");
-                sb.Append("<td>" + row["plan_begin_date"] + "</td>");
-                sb.Append("<td>" + row["plan_end_date"] + "</td>");
-                sb.Append("<td>" + row["plan_simple_introduction"] + "</td>");
-                sb.Append("<td>" + row["plan_write_date"] + "</td>");
-                sb.Append("<td>" + GetReportOjectNames(row[0].ToString()) + "</td>");
+                sb.Append("<td>" + HttpUtility.HtmlEncode(row["plan_type_name"].ToString()) + "</td>");
+                sb.Append("<td>" + HttpUtility.HtmlEncode(row["plan_writer"].ToString()) + "</td>");
+                sb.Append("<td>" + HttpUtility.HtmlEncode(row["dept_name"].ToString()) + "</td>");
+                sb.Append("<td>" + HttpUtility.HtmlEncode(row["plan_begin_date"].ToString()) + "</td>");
+                sb.Append("<td>" + HttpUtility.HtmlEncode(row["plan_end_date"].ToString()) + "</td>");
+                sb.Append("<td>" + HttpUtility.HtmlEncode(row["plan_simple_introduction"].ToString()) + "</td>");
+                sb.Append("<td>" + HttpUtility.HtmlEncode(row["plan_write_date"].ToString()) + "</td>");
+                sb.Append("<td>" + HttpUtility.HtmlEncode(GetReportOjectNames(row[0].ToString())) + "</td>");
 
             }
             return sb.ToString();

@@ -41,8 +41,10 @@ namespace IXLETIX.WorkPlan
                         break;
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                ZYHISDAL.ErrorLog.AddErrorLog("1", ex, this.GetType().Name);
+                throw new Exception("出现错误");
             }
 
         }
@@ -198,7 +200,7 @@ namespace IXLETIX.WorkPlan
             string userCode = "";
             foreach (DataRow row in result.Rows)
             {
-                userCode = ((User)userBL.GetSystemUserById(row[0].ToString())).UserCode;
+                userCode = ((User)userBL.GetSystemUserById(row[0].ToString()))?.UserCode;
                 sb.Append(row[1]+"【" +userCode + "】:" + row[2] + "\r\n");
             }
             return sb.ToString();
@@ -212,7 +214,7 @@ namespace IXLETIX.WorkPlan
             string userCode = "";
             foreach (DataRow row in result.Rows)
             {
-                userCode = ((User)userBL.GetSystemUserById(row[0].ToString())).UserCode;
+                userCode = ((User)userBL.GetSystemUserById(row[0].ToString()))?.UserCode;
                 sb.Append(row[1] + "【" + userCode + "】，");
             }
             if (sb.Length == 0)
@@ -229,6 +231,23 @@ namespace IXLETIX.WorkPlan
 
 
 
+
+        /// <summary>
+        /// 各条记录是否都是发给当前用户的，或是当前用户所写的计划的
+        /// </summary>
+        private bool IsOwnRecords(string ids)
+        {
+            IWorkPlanManageBLL workPlanManageBLL = new WorkPlanManageBLL(hisDataObj);
+            IWorkPlanBLL workPlanBLL = new WorkPlanBLL(hisDataObj);
+            foreach (string id in (ids ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                ZYHISModel.ZYOA.WorkPlan.WorkPlanAcceptPersonModel model = workPlanManageBLL.GetModelById(id);
+                if (model != null && model.UserGYMSysId != hisDataObj.UserGYMSysId
+                    && workPlanBLL.GetModelById(model.WorkPlanMsgId.ToString())?.UserGYMSysId != hisDataObj.UserGYMSysId)
+                    return false;
+            }
+            return true;
+        }
 
         public void AddRecord()
         {
@@ -273,7 +292,8 @@ namespace IXLETIX.WorkPlan
             }
             
             workPlanManageModel.AcceptDate = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-            if (workPlanManageBLL.UpdateRecord(workPlanManageModel))
+            //只能修改发给自己的记录
+            if (workPlanManageModel.UserGYMSysId == hisDataObj.UserGYMSysId && workPlanManageBLL.UpdateRecord(workPlanManageModel))
             {
                 
                xmlSend.AddTextParam("state", "true");
@@ -293,7 +313,7 @@ namespace IXLETIX.WorkPlan
             ZYXmlAjaxSend xmlSend = new ZYXmlAjaxSend();
             Ids = xmlGet.GetTextValue("ids");
             IWorkPlanManageBLL workPlanManageBLL = new WorkPlanManageBLL(hisDataObj);
-            if (workPlanManageBLL.DeleteRecord(Ids))
+            if (IsOwnRecords(Ids) && workPlanManageBLL.DeleteRecord(Ids))
             {
                 xmlSend.AddTextParam("state", "true");
                 xmlSend.Send(response);

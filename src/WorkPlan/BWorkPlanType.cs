@@ -42,7 +42,11 @@ namespace IXLETIX.WorkPlan
                         break;
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                ZYHISDAL.ErrorLog.AddErrorLog("1", ex, this.GetType().Name);
+                throw new Exception("出现错误");
+            }
         }
 
 
@@ -78,7 +82,7 @@ namespace IXLETIX.WorkPlan
             DataSet ds = bll.GetQueryItem(strSqlWhere, pageSize, pageIndex);
             if (ds!=null&& ds.Tables[0].Rows.Count >0)
             {
-                rowTotalCounts = ds.Tables[0].Rows.Count;
+                rowTotalCounts = bll.GetQueryItemCounts(strSqlWhere);
                 StringBuilder str = new StringBuilder();
                 string type;
                 foreach (DataRow item in ds.Tables[0].Rows)

@@ -66,7 +66,7 @@ namespace IXLETIX.WorkPlan
         DataSet GetAccept(string id);
 
         /// <summary>
-        /// 获取最大的ID值
+        /// 获取本事务刚添加的记录的ID
         /// </summary>
         /// <returns></returns>
         String GetMaxId();

@@ -52,6 +52,8 @@ namespace IXLETIX.WorkPlan
         /// method.
         /// </summary>
         DataSet GetQueryItem(String strSqlWhere, int intPageSize, int intPageIndex);
+
+        int GetQueryItemCounts(String strSqlWhere);
 		#endregion  成员接口		
 	}
 }

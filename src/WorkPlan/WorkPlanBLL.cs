@@ -105,7 +105,7 @@ namespace IXLETIX.WorkPlan
          }
 
          /// <summary>
-         /// 查询ID最大值
+         /// 获取本事务刚添加的记录的ID
          /// </summary>
          /// <returns></returns>
          public string GetMaxId()

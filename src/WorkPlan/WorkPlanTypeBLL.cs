@@ -53,5 +53,11 @@ namespace IXLETIX.WorkPlan
             IWorkPlanTypeDAL dal = GetDALInstance<IWorkPlanTypeDAL>(Transfer);
             return dal.GetQueryItem(strSqlWhere, intPageSize, intPageIndex);
         }
+
+        public int GetQueryItemCounts(string strSqlWhere)
+        {
+            IWorkPlanTypeDAL dal = GetDALInstance<IWorkPlanTypeDAL>(Transfer);
+            return dal.GetQueryItemCounts(strSqlWhere);
+        }
     }
 }

@@ -69,8 +69,11 @@ namespace IXLETIX.WorkRecord
                 }
 
             }
-            catch
-            { }
+            catch (Exception ex)
+            {
+                ZYHISDAL.ErrorLog.AddErrorLog("1", ex, this.GetType().Name);
+                throw new Exception("出现错误");
+            }
         }
 
         #region 查询数据

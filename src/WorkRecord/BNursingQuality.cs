@@ -48,8 +48,10 @@ namespace IXLETIX.WorkRecord
                         break;
                 }
             }
-            catch
-            { 
+            catch (Exception ex)
+            {
+                ZYHISDAL.ErrorLog.AddErrorLog("1", ex, this.GetType().Name);
+                throw new Exception("出现错误");
             }
 
         }

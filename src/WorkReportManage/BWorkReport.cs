@@ -41,7 +41,11 @@ namespace IXLETIX.WorkReportManage
                         break;
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                ZYHISDAL.ErrorLog.AddErrorLog("1", ex, this.GetType().Name);
+                throw new Exception("出现错误");
+            }
         }
         
         /// <summary>
@@ -265,6 +269,7 @@ namespace IXLETIX.WorkReportManage
             try
             {
                 IWorkReportLeadBLL leadbll = new WorkReportLeadBLL(transfer, hisDataObj);
+                bll = new WorkReportBLL(transfer, hisDataObj);
                 //删除work_report_accept_person表
                 if (!leadbll.DeleteRecord(bll.GetReportOjectIds(id)))
                 {

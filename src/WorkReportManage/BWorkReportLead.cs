@@ -41,8 +41,12 @@ namespace IXLETIX.WorkReportManage
                     case "IsProcessed": break;
                 }
             }
-            catch 
+            catch (Exception ex)
             {
+                //BWorkReport以不带请求的页面创建本类，只为取汇报意见
+                if (request == null) return;
+                ZYHISDAL.ErrorLog.AddErrorLog("1", ex, this.GetType().Name);
+                throw new Exception("出现错误");
             }
         }        
 
@@ -61,6 +65,23 @@ namespace IXLETIX.WorkReportManage
         {
             if (string.IsNullOrEmpty(ids)) return "";
             return string.Join(",", ids.Split(',').Select(s => s.Trim()).Where(s => { int n; return int.TryParse(s, out n); }).ToArray());
+        }
+
+        /// <summary>
+        /// 各条记录是否都是汇报给当前用户的，或是当前用户所写的汇报的
+        /// </summary>
+        private bool IsOwnRecords(string ids)
+        {
+            IWorkReportLeadBLL workReportLeadBLL = new WorkReportLeadBLL(hisDataObj);
+            IWorkReportBLL workReportBLL = new WorkReportBLL(hisDataObj);
+            foreach (string id in ids.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                WorkReportLeadModel model = workReportLeadBLL.GetModelById(id);
+                if (model != null && model.UserGYMSysId != hisDataObj.UserGYMSysId
+                    && workReportBLL.GetModelById(model.WorkReportMsgId.ToString())?.UserGYMSysId != hisDataObj.UserGYMSysId)
+                    return false;
+            }
+            return true;
         }
 
         /// <summary>
@@ -279,7 +300,8 @@ namespace IXLETIX.WorkReportManage
             {
                 model.AcceptStatus = "0";
             }          
-            if (workReportLeadBLL.UpdateRecord(model))
+            //只能修改汇报给自己的记录
+            if (model.UserGYMSysId == hisDataObj.UserGYMSysId && workReportLeadBLL.UpdateRecord(model))
             {
                 send.AddTextParam("state", "true");
                 send.Send(response);
@@ -301,7 +323,7 @@ namespace IXLETIX.WorkReportManage
             ZYXmlAjaxSend send = new ZYXmlAjaxSend();
             ids = ToIdList(ajax.GetTextValue("ids"));
             IWorkReportLeadBLL workReportLeadBLL = new WorkReportLeadBLL(hisDataObj);
-            if (workReportLeadBLL.DeleteRecord(ids))
+            if (IsOwnRecords(ids) && workReportLeadBLL.DeleteRecord(ids))
             {
                 send.AddTextParam("state", "true");
                 send.Send(response);

@@ -106,7 +106,7 @@ namespace IXLETIX.WorkReportManage
         }
 
         /// <summary>
-        /// 获取最大id
+        /// 获取本事务刚添加的记录的ID
         /// </summary>
         /// <returns></returns>
         public string GetMaxId()

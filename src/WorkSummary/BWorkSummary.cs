@@ -64,8 +64,11 @@ namespace IXLETIX.WorkSummary
                     case "IsAccept": this.IsAccept(); break;
                 }
             }
-            catch
-            { }
+            catch (Exception ex)
+            {
+                ZYHISDAL.ErrorLog.AddErrorLog("1", ex, this.GetType().Name);
+                throw new Exception("出现错误");
+            }
 
         }
 
@@ -319,6 +322,7 @@ namespace IXLETIX.WorkSummary
             try
             {
                 IWorkSummaryManageBLL workSummaryManagBLL = new WorkSummaryManageBLL(transfer, hisDataObj);
+                workSummaryBLL = new WorkSummaryBLL(transfer, hisDataObj);
 
                 //1、现在要删除work_summary_accept_person里的数据
                 if (!workSummaryManagBLL.DeleteRecord(workSummaryBLL.GetReportOjectIds(id)))

@@ -45,8 +45,10 @@ namespace IXLETIX.WorkSummary
                         break;
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                ZYHISDAL.ErrorLog.AddErrorLog("1", ex, this.GetType().Name);
+                throw new Exception("出现错误");
             }
         }
 
@@ -242,6 +244,23 @@ namespace IXLETIX.WorkSummary
             return sb.ToString().Substring(0, sb.Length - 1);
         }
 
+        /// <summary>
+        /// 各条记录是否都是发给当前用户的，或是当前用户所写的总结的
+        /// </summary>
+        private bool IsOwnRecords(string ids)
+        {
+            IWorkSummaryManageBLL bll = new WorkSummaryManageBLL(hisDataObj);
+            IWorkSummaryBLL summaryBll = new WorkSummaryBLL(hisDataObj);
+            foreach (string id in (ids ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                WorkSummaryManageModel model = bll.GetModelById(id);
+                if (model != null && model.UserGYMSysId != hisDataObj.UserGYMSysId
+                    && summaryBll.GetModelById(model.WorkSummaryMsgId.ToString())?.UserGYMSysId != hisDataObj.UserGYMSysId)
+                    return false;
+            }
+            return true;
+        }
+
         public void AddRecord()
         {
             ZYXmlAjaxGet ajaxGet = new ZYXmlAjaxGet(request);
@@ -285,7 +304,8 @@ namespace IXLETIX.WorkSummary
                 Model.AcceptStatus = "0";
             }
             Model.AcceptDate = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-            if (bll.UpdateRecord(Model))
+            //只能修改发给自己的记录
+            if (Model.UserGYMSysId == hisDataObj.UserGYMSysId && bll.UpdateRecord(Model))
             {
                 ajaxSend.AddTextParam("state", "true");
                 ajaxSend.Send(response);
@@ -306,7 +326,7 @@ namespace IXLETIX.WorkSummary
             ZYXmlAjaxSend ajaxSend = new ZYXmlAjaxSend();
             id = ajaxGet.GetTextValue("ids");
             IWorkSummaryManageBLL bll = new WorkSummaryManageBLL(hisDataObj);
-            if (bll.DeleteRecord(id))
+            if (IsOwnRecords(id) && bll.DeleteRecord(id))
             {
                 ajaxSend.AddTextParam("state", "true");
                 ajaxSend.Send(response);

@@ -61,7 +61,7 @@ namespace IXLETIX.WorkSummary
         DataSet GetAccept(string id);
 
         /// <summary>
-        /// 查询最大ID值
+        /// 获取本事务刚添加的记录的ID
         /// </summary>
         /// <returns></returns>
         String GetMaxId();

@@ -11,5 +11,6 @@ namespace ZYHISDAL.ZYOA.WorkPlan
         bool Del(string id);
         DataSet GetQueryResult(string type, string hospitalid);
         DataSet GetQueryItem(string strSqlWhere, int intPageSize, int intPageIndex);
+        int GetQueryItemCounts(string strSqlWhere);
     }
 }

@@ -42,5 +42,10 @@ namespace ZYHISDAL.ZYOA.WorkPlan
         {
             return PageQuery("SELECT id, plan_summary_name, type_flag FROM ZYOA.OA.WORK_PLAN_TYPE", strSqlWhere, "id", intPageSize, intPageIndex);
         }
+
+        public int GetQueryItemCounts(string strSqlWhere)
+        {
+            return Count("SELECT id, plan_summary_name, type_flag FROM ZYOA.OA.WORK_PLAN_TYPE", strSqlWhere);
+        }
     }
 }

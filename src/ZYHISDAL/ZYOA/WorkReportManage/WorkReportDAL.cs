@@ -60,9 +60,12 @@ namespace ZYHISDAL.ZYOA.WorkReportManage
             return Query("SELECT accept_status FROM ZYOA.OA.WORK_REPORT_ACCEPT_PERSON WHERE work_report_msg_id = @p0 ORDER BY id", id);
         }
 
+        /// <summary>
+        /// 本事务（连接）刚插入的记录的id
+        /// </summary>
         public string GetMaxId()
         {
-            return Scalar("SELECT MAX(id) FROM ZYOA.OA.WORK_REPORT_MSG").ToString();
+            return Scalar("SELECT @@IDENTITY").ToString();
         }
 
         public string GetReportOjectNames(string id)
