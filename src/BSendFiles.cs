@@ -70,11 +70,6 @@ namespace IXLETIX
         }
 
         /// <summary>
-        /// 服务器会执行的文件类型，不允许上传
-        /// </summary>
-        private static readonly string[] ScriptExtensions = { ".aspx", ".asmx", ".ashx", ".axd", ".soap", ".rem", ".svc", ".asp", ".cshtml", ".vbhtml", ".config" };
-
-        /// <summary>
         /// 转义SQL字符串中的单引号
         /// </summary>
         private static string SqlText(string value)
@@ -599,7 +594,7 @@ namespace IXLETIX
                     fileName = fileName.Substring(fileName.LastIndexOf('\\') + 1);
                 else if (fileName.IndexOf('/') > -1)
                     fileName = fileName.Substring(fileName.LastIndexOf('/') + 1);
-                if (Array.IndexOf(ScriptExtensions, Path.GetExtension(fileName.TrimEnd('.', ' ')).ToLowerInvariant()) >= 0)
+                if (IsServerScript(fileName))
                     throw new Exception("不允许上传该类型的文件！");
 
                 string fileguid = Guid.NewGuid().ToString();

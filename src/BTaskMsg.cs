@@ -173,11 +173,6 @@ namespace IXLETIX
         }
 
         /// <summary>
-        /// 服务器会执行的文件类型，不允许上传
-        /// </summary>
-        private static readonly string[] ScriptExtensions = { ".aspx", ".asmx", ".ashx", ".axd", ".soap", ".rem", ".svc", ".asp", ".cshtml", ".vbhtml", ".config" };
-
-        /// <summary>
         /// 转义SQL字符串值中的单引号
         /// </summary>
         private static string SqlText(string value)
@@ -542,7 +537,7 @@ namespace IXLETIX
                 {//路径中含有/
                     fileName = fileName.Substring(fileName.LastIndexOf('/') + 1);
                 }
-                if (Array.IndexOf(ScriptExtensions, Path.GetExtension(fileName.TrimEnd('.', ' ')).ToLowerInvariant()) >= 0)
+                if (IsServerScript(fileName))
                     throw new Exception("不允许上传该类型的文件！");
                 //获取文件夹
                 string fileGuid = Guid.NewGuid().ToString();

@@ -13,5 +13,18 @@ namespace ZYHISBLLComm
         {
             hisDataObj = page.GetHisDataObj();
         }
+
+        /// <summary>
+        /// 服务器会执行的文件类型，不允许上传
+        /// </summary>
+        private static readonly string[] ScriptExtensions = { ".aspx", ".asmx", ".ashx", ".axd", ".soap", ".rem", ".svc", ".asp", ".cshtml", ".vbhtml", ".config" };
+
+        /// <summary>
+        /// 上传的文件是否为服务器会执行的类型
+        /// </summary>
+        protected static bool IsServerScript(string fileName)
+        {
+            return System.Array.IndexOf(ScriptExtensions, System.IO.Path.GetExtension(fileName.TrimEnd('.', ' ')).ToLowerInvariant()) >= 0;
+        }
     }
 }

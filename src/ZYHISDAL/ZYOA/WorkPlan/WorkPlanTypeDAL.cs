@@ -8,6 +8,8 @@ namespace ZYHISDAL.ZYOA.WorkPlan
     /// </summary>
     public class WorkPlanTypeDAL : AbstractDAL, IWorkPlanTypeDAL
     {
+        private const string SelectItem = "SELECT id, plan_summary_name, type_flag FROM ZYOA.OA.WORK_PLAN_TYPE";
+
         public WorkPlanTypeModel GetModelById(string id)
         {
             return ToModel<WorkPlanTypeModel>(Query("SELECT id, plan_summary_name, type_flag, hospital_id FROM ZYOA.OA.WORK_PLAN_TYPE WHERE id = @p0", id));
@@ -40,12 +42,12 @@ namespace ZYHISDAL.ZYOA.WorkPlan
 
         public DataSet GetQueryItem(string strSqlWhere, int intPageSize, int intPageIndex)
         {
-            return PageQuery("SELECT id, plan_summary_name, type_flag FROM ZYOA.OA.WORK_PLAN_TYPE", strSqlWhere, "id", intPageSize, intPageIndex);
+            return PageQuery(SelectItem, strSqlWhere, "id", intPageSize, intPageIndex);
         }
 
         public int GetQueryItemCounts(string strSqlWhere)
         {
-            return Count("SELECT id, plan_summary_name, type_flag FROM ZYOA.OA.WORK_PLAN_TYPE", strSqlWhere);
+            return Count(SelectItem, strSqlWhere);
         }
     }
 }
