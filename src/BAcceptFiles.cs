@@ -34,11 +34,11 @@ namespace IXLETIX
             server = page.Server;
 
             ZYHISBLLComm.SystemUserBL sysUser = new ZYHISBLLComm.SystemUserBL(base.hisDataObj);
-            ZYHISModel.User curSysYser = sysUser.GetSystemUserById(base.hisDataObj.UserGYMSysId);
-            if (curSysYser != null)
+            ZYHISModel.User curSysUser = sysUser.GetSystemUserById(base.hisDataObj.UserGYMSysId);
+            if (curSysUser != null)
             {
-                usrid = curSysYser.UserId;
-                usrname = curSysYser.UserName;
+                usrid = curSysUser.UserId;
+                usrname = curSysUser.UserName;
             }
 
             try
@@ -64,7 +64,7 @@ namespace IXLETIX
                         break;
 
                     case "GetList5":
-                        GetList5();
+                        GetListByAcceptStatus();
                         break;
 
                 }
@@ -154,7 +154,7 @@ namespace IXLETIX
         /// <summary>
         /// 获取未签收文件
         /// </summary>
-        private void GetList5()
+        private void GetListByAcceptStatus()
         {
             ZYXmlAjaxGet ajaxGet = new ZYXmlAjaxGet(request);
             ZYXmlAjaxSend ajaxSend = new ZYXmlAjaxSend();

@@ -25,9 +25,9 @@ namespace IXLETIX
         public BSendFiles(AbstractSubPage page)
             : base(page)
         {
-            this.request = ((System.Web.UI.Page)page).Request;
-            this.response = ((System.Web.UI.Page)page).Response;
-            this.server = ((System.Web.UI.Page)page).Server;
+            this.request = page.Request;
+            this.response = page.Response;
+            this.server = page.Server;
             try
             {
                 switch (request.Params["para"].ToString())
@@ -165,14 +165,14 @@ namespace IXLETIX
             ITransfer transfer = new Transfer();
             ZYXmlAjaxGet get = new ZYXmlAjaxGet(request);
             ZYXmlAjaxSend send = new ZYXmlAjaxSend();
-            ISendFilesBLL sendfielsbll = new SendFilesBLL(transfer, hisDataObj);
+            ISendFilesBLL sendfilesbll = new SendFilesBLL(transfer, hisDataObj);
             IPhoneMessageBLL phonemessagebll = new PhoneMessageBLL(transfer, hisDataObj);
             IPhoneUserBLL phoneuserbll = new PhoneUserBLL(hisDataObj);
             IMessageBLL messagebll = new MessageBLL(transfer, hisDataObj);
             ZYHISModel.ZYOA.SendFilesMsgModel SendFilesMsgModel = new ZYHISModel.ZYOA.SendFilesMsgModel();
             ZYHISModel.ZYOA.SendFileAcceptPersonModel SendFileAcceptPersonModel = new ZYHISModel.ZYOA.SendFileAcceptPersonModel();
             ZYHISModel.ZYOA.SendFilesAnnexFilesModel SendFilesAnnexFilesModel = new ZYHISModel.ZYOA.SendFilesAnnexFilesModel();
-            ZYHISModel.ZYOA.MssageManage.PhoneMessageModel phonemeessagemodel = new ZYHISModel.ZYOA.MssageManage.PhoneMessageModel();
+            ZYHISModel.ZYOA.MssageManage.PhoneMessageModel phonemessagemodel = new ZYHISModel.ZYOA.MssageManage.PhoneMessageModel();
             ZYHISModel.ZYOA.Message.MessageRecordModel messageModel = new ZYHISModel.ZYOA.Message.MessageRecordModel();
 
 
@@ -191,7 +191,7 @@ namespace IXLETIX
                 SendFilesMsgModel.IsMsg = get.GetTextValue("IsMsg");
                 SendFilesMsgModel.IsShortMsg = get.GetTextValue("IsShortMsg");
                 SendFilesMsgModel.HospitalId = this.hisDataObj.HospitalId;
-                int sendfileid = sendfielsbll.AddSendMsg(SendFilesMsgModel);
+                int sendfileid = sendfilesbll.AddSendMsg(SendFilesMsgModel);
                 if (sendfileid == -1)
                 {
                     throw new Exception("添加发文信息失败！");
@@ -204,17 +204,17 @@ namespace IXLETIX
                 string[] AcceptPersonName = get.GetTextValue("AcceptPersonName").Split(',');
                 string[] UserGYMSysId = get.GetTextValue("UserGYMSysId").Split(',');
                 int AcceptPersoncount = AcceptPersonName.Length;
-                for (int num = 0; num < AcceptPersoncount; num++)
+                for (int i = 0; i < AcceptPersoncount; i++)
                 {
                     SendFileAcceptPersonModel.SendFileMsgId = sendfileid;
                     SendFileAcceptPersonModel.AcceptStatus = "0";
                     SendFileAcceptPersonModel.ProcessDate = "";
                     SendFileAcceptPersonModel.AcceptPersonOpinion = "";
-                    SendFileAcceptPersonModel.UserId = systemuserbll.GetSystemUserById(UserGYMSysId[num]).UserId;
-                    SendFileAcceptPersonModel.AcceptPersonName = AcceptPersonName[num];
-                    SendFileAcceptPersonModel.UserGYMSysId = UserGYMSysId[num];
+                    SendFileAcceptPersonModel.UserId = systemuserbll.GetSystemUserById(UserGYMSysId[i]).UserId;
+                    SendFileAcceptPersonModel.AcceptPersonName = AcceptPersonName[i];
+                    SendFileAcceptPersonModel.UserGYMSysId = UserGYMSysId[i];
                     SendFileAcceptPersonModel.HospitalId = this.hisDataObj.HospitalId;
-                    InsertSendPersonOK = sendfielsbll.AddSendPerson(SendFileAcceptPersonModel);
+                    InsertSendPersonOK = sendfilesbll.AddSendPerson(SendFileAcceptPersonModel);
                     if (InsertSendPersonOK == false)
                     {
                         throw new Exception("添加接收人失败！");
@@ -225,7 +225,7 @@ namespace IXLETIX
 
                 #region 添加发文附件信息
                 bool InsertAnnexFileOK = false;
-                InsertAnnexFileOK = sendfielsbll.UpdateSendFilesAnnexFiles(guid, Convert.ToString(sendfileid));
+                InsertAnnexFileOK = sendfilesbll.UpdateSendFilesAnnexFiles(guid, Convert.ToString(sendfileid));
                 if (InsertAnnexFileOK == false)
                 {
                     throw new Exception("添加附件失败！");
@@ -240,19 +240,19 @@ namespace IXLETIX
                 String guangzhupersoncondition = " USER_NAME in(" + PersonName + ")";
                 if (SendFilesMsgModel.IsMsg == "1")
                 {
-                    DataSet photo = phoneuserbll.GetList(guangzhupersoncondition);
-                    DataTable guangzhuPerson = photo.Tables[0];
+                    DataSet phoneUsers = phoneuserbll.GetList(guangzhupersoncondition);
+                    DataTable guangzhuPerson = phoneUsers.Tables[0];
                     string Send = "您好，" + SendFilesMsgModel.SendPerson + "于" + SendFilesMsgModel.SendDate + "给您发送了公文《" + SendFilesMsgModel.SendFileTitle + "》,请查收。";
                     foreach (DataRow row in guangzhuPerson.Rows)
                     {
 
-                        phonemeessagemodel.MessageContent = Send;
-                        phonemeessagemodel.SendPhonenum = row[5].ToString();
-                        phonemeessagemodel.SendTime = System.DateTime.Now;
-                        phonemeessagemodel.Sourse = "OA信息";
-                        phonemeessagemodel.ExpectTime = phonemeessagemodel.SendTime;
-                        phonemeessagemodel.CreateTime = phonemeessagemodel.SendTime;
-                        resultPhoneNum = phonemessagebll.Add(phonemeessagemodel);
+                        phonemessagemodel.MessageContent = Send;
+                        phonemessagemodel.SendPhonenum = row[5].ToString();
+                        phonemessagemodel.SendTime = System.DateTime.Now;
+                        phonemessagemodel.Sourse = "OA信息";
+                        phonemessagemodel.ExpectTime = phonemessagemodel.SendTime;
+                        phonemessagemodel.CreateTime = phonemessagemodel.SendTime;
+                        resultPhoneNum = phonemessagebll.Add(phonemessagemodel);
                         if (!resultPhoneNum)
                             throw new Exception("短信发送失败！");
                     }
@@ -263,14 +263,13 @@ namespace IXLETIX
                 /*获取发文人员信息、业务中心信息*/
                 if (SendFilesMsgModel.IsShortMsg == "1")
                 {
-                    string UserGYMSysId1 = this.hisDataObj.UserGYMSysId;
                     string NotifyContent = "您好，" + SendFilesMsgModel.SendPerson + "于" + SendFilesMsgModel.SendDate + "给您发送了公文《" + SendFilesMsgModel.SendFileTitle + "》,请查收。";
                     foreach (string userSysID in UserGYMSysId)
                     {
                         messageModel.MessageClassId = 50001;
                         messageModel.MessageTitle = SendFilesMsgModel.SendFileTitle;
                         messageModel.MessageContent = NotifyContent;
-                        messageModel.SourceUser = UserGYMSysId1;
+                        messageModel.SourceUser = this.hisDataObj.UserGYMSysId;
                         messageModel.UserGYMSysId = systemuserbll.GetSystemUserById(userSysID).UserId;
                         messageModel.MessageToType = 5;
                         messageModel.MessageStatus = "1";
@@ -303,9 +302,9 @@ namespace IXLETIX
         {
             ZYXmlAjaxGet get = new ZYXmlAjaxGet(request);
             ZYXmlAjaxSend send = new ZYXmlAjaxSend();
-            ISendFilesBLL sendfielsbll = new SendFilesBLL(hisDataObj);
+            ISendFilesBLL sendfilesbll = new SendFilesBLL(hisDataObj);
             string id = get.GetTextValue("ID");
-            DataTable dtUploadFile = sendfielsbll.GetAnnexFilesList("send_file_msg_id='" + SqlText(id) + "'").Tables[0];
+            DataTable dtUploadFile = sendfilesbll.GetAnnexFilesList("send_file_msg_id='" + SqlText(id) + "'").Tables[0];
             /*文件列表*/
             send.AddCollectParam("UploadFileNames", dtUploadFile);
             send.Send(response);
@@ -319,12 +318,12 @@ namespace IXLETIX
             ZYXmlAjaxGet get = new ZYXmlAjaxGet(request);
             ZYXmlAjaxSend send = new ZYXmlAjaxSend();
             int id = int.Parse(get.GetTextValue("ID"));
-            ISendFilesBLL sendfielsbll = new SendFilesBLL(this.hisDataObj);
-            IAcceptFilesBLL acceptfielsbll = new AcceptFilesBLL(this.hisDataObj);
+            ISendFilesBLL sendfilesbll = new SendFilesBLL(this.hisDataObj);
+            IAcceptFilesBLL acceptfilesbll = new AcceptFilesBLL(this.hisDataObj);
 
-            ZYHISModel.ZYOA.SendFilesMsgModel SendFilesMsgModel = sendfielsbll.GetSendFilesMsgModel(id);
-            ZYHISModel.ZYOA.SendFileAcceptPersonModel SendFileAcceptPersonModel = sendfielsbll.GetSendFilesPersonModel(id);
-            ZYHISModel.ZYOA.SendFilesAnnexFilesModel SendFilesAnnexFilesModel = sendfielsbll.GetSendFilesAnnexFilesModel(id);
+            ZYHISModel.ZYOA.SendFilesMsgModel SendFilesMsgModel = sendfilesbll.GetSendFilesMsgModel(id);
+            ZYHISModel.ZYOA.SendFileAcceptPersonModel SendFileAcceptPersonModel = sendfilesbll.GetSendFilesPersonModel(id);
+            ZYHISModel.ZYOA.SendFilesAnnexFilesModel SendFilesAnnexFilesModel = sendfilesbll.GetSendFilesAnnexFilesModel(id);
 
             send.AddTextParam("UserSysID", SendFilesMsgModel.UserGYMSysId);
             send.AddTextParam("UserID", SendFilesMsgModel.UserId);
@@ -347,10 +346,10 @@ namespace IXLETIX
             StringBuilder sb = new StringBuilder();//收文人
             StringBuilder sb1 = new StringBuilder();//文件列表
             StringBuilder sb2 = new StringBuilder();//修改意见
-            DataTable dtPerson = sendfielsbll.GetPersonList(condition).Tables[0];
-            DataTable dtUploadFile = sendfielsbll.GetAnnexFilesList("send_file_msg_id='" + id + "'").Tables[0];
-            DataTable opinions = acceptfielsbll.opinions(_condition).Tables[0];
-            DataSet personsUserSysID = sendfielsbll.personsUserSysID(" a.id='" + id + "'");
+            DataTable dtPerson = sendfilesbll.GetPersonList(condition).Tables[0];
+            DataTable dtUploadFile = sendfilesbll.GetAnnexFilesList("send_file_msg_id='" + id + "'").Tables[0];
+            DataTable opinions = acceptfilesbll.opinions(_condition).Tables[0];
+            DataSet personsUserSysID = sendfilesbll.personsUserSysID(" a.id='" + id + "'");
             int count = dtPerson.Rows.Count;
             int j = 0;
             foreach (DataRow row in dtPerson.Rows)
@@ -409,7 +408,7 @@ namespace IXLETIX
             bool response_sendMsg = false;
             bool response_sendPerson = false;
             bool response_inserPerson = false;
-            ISendFilesBLL sendfielsbll = new SendFilesBLL(transfer, hisDataObj);
+            ISendFilesBLL sendfilesbll = new SendFilesBLL(transfer, hisDataObj);
 
             string id = get.GetTextValue("ID");
             string _condition = " ID=" + SqlIdList(id);
@@ -433,25 +432,25 @@ namespace IXLETIX
             SendFilesMsgModel.Id = Convert.ToInt32(get.GetTextValue("ID"));
 
             #region 原收文人
-            DataTable dtPerson = sendfielsbll.GetPersonList(condition).Tables[0];
+            DataTable dtPerson = sendfilesbll.GetPersonList(condition).Tables[0];
             string[] person = new string[dtPerson.Rows.Count];
-            int num = 0;
+            int index = 0;
             foreach (DataRow row in dtPerson.Rows)
             {
-                person[num] = row[4].ToString();//发文人员
-                num++;
+                person[index] = row[4].ToString();//发文人员
+                index++;
             }
             #endregion
             try
             {
-                response_sendMsg = sendfielsbll.UpdateSendMsg(SendFilesMsgModel, "");
+                response_sendMsg = sendfilesbll.UpdateSendMsg(SendFilesMsgModel, "");
                 if (response_sendMsg == false)
                 {
                     transfer.RollbackTran();
                     throw new Exception("修改失败！");
                 }
 
-                response_sendPerson = sendfielsbll.DeleteSendPerson(condition);
+                response_sendPerson = sendfilesbll.DeleteSendPerson(condition);
                 if (response_sendPerson == false)
                 {
                     transfer.RollbackTran();
@@ -467,17 +466,17 @@ namespace IXLETIX
                     UserGYMSysId = person;
                 }
                 int AcceptPersoncount = AcceptPersonName.Length;
-                for (int num1 = 0; num1 < AcceptPersoncount; num1++)
+                for (int i = 0; i < AcceptPersoncount; i++)
                 {
                     SendFileAcceptPersonModel.SendFileMsgId = SendFilesMsgModel.Id;
                     SendFileAcceptPersonModel.AcceptStatus = "0";
                     SendFileAcceptPersonModel.ProcessDate = "";
                     SendFileAcceptPersonModel.AcceptPersonOpinion = "";
-                    SendFileAcceptPersonModel.UserId = systemuserbll.GetSystemUserById(UserGYMSysId[num1]).UserId;
-                    SendFileAcceptPersonModel.AcceptPersonName = AcceptPersonName[num1];
-                    SendFileAcceptPersonModel.UserGYMSysId = UserGYMSysId[num1];
+                    SendFileAcceptPersonModel.UserId = systemuserbll.GetSystemUserById(UserGYMSysId[i]).UserId;
+                    SendFileAcceptPersonModel.AcceptPersonName = AcceptPersonName[i];
+                    SendFileAcceptPersonModel.UserGYMSysId = UserGYMSysId[i];
                     SendFileAcceptPersonModel.HospitalId = this.hisDataObj.HospitalId;
-                    response_inserPerson = sendfielsbll.AddSendPerson(SendFileAcceptPersonModel);
+                    response_inserPerson = sendfilesbll.AddSendPerson(SendFileAcceptPersonModel);
                     if (response_inserPerson == false)
                     {
                         transfer.RollbackTran();
@@ -487,13 +486,13 @@ namespace IXLETIX
 
                 #endregion
 
-                send.AddTextParam("result", "success");
+                send.AddTextParam(AjaxResultArgu, "success");
                 transfer.ExecuteAll();
             }
             catch (Exception e)
             {
                 transfer.RollbackTran();
-                send.AddTextParam("result", "fail");
+                send.AddTextParam(AjaxResultArgu, "fail");
             }
             send.Send(response);
 
@@ -526,7 +525,7 @@ namespace IXLETIX
                 {
                     transfer.RollbackTran();
 
-                    send.AddTextParam("result", "fail");
+                    send.AddTextParam(AjaxResultArgu, "fail");
                     send.Send(response);
                     return;
                 }
@@ -535,7 +534,7 @@ namespace IXLETIX
                 {
                     transfer.RollbackTran();
 
-                    send.AddTextParam("result", "fail");
+                    send.AddTextParam(AjaxResultArgu, "fail");
                     send.Send(response);
                     return;
                 }
@@ -544,18 +543,18 @@ namespace IXLETIX
                 {
                     transfer.RollbackTran();
 
-                    send.AddTextParam("result", "fail");
+                    send.AddTextParam(AjaxResultArgu, "fail");
                     send.Send(response);
                     return;
                 }
                 #endregion
                 transfer.ExecuteAll();
-                send.AddTextParam("result", "success");
+                send.AddTextParam(AjaxResultArgu, "success");
             }
             catch (Exception e)
             {
                 transfer.RollbackTran();
-                send.AddTextParam("result", "fail");
+                send.AddTextParam(AjaxResultArgu, "fail");
             }
             send.Send(response);
         }
@@ -608,17 +607,17 @@ namespace IXLETIX
                 #endregion
                 #region 添加附件消息
                 ISendFilesBLL sendfilesbll = new SendFilesBLL(hisDataObj);
-                ZYHISModel.ZYOA.SendFilesAnnexFilesModel SendFilesAnnexFilesModel1 = new ZYHISModel.ZYOA.SendFilesAnnexFilesModel();
+                ZYHISModel.ZYOA.SendFilesAnnexFilesModel SendFilesAnnexFilesModel = new ZYHISModel.ZYOA.SendFilesAnnexFilesModel();
                 ISystemUserBL systemuserbll = new SystemUserBL(this.hisDataObj);
-                SendFilesAnnexFilesModel1.UserGYMSysId = request.Params["userGYMSysId"];
-                SystemUser systemusermode = systemuserbll.GetSystemUserById(SendFilesAnnexFilesModel1.UserGYMSysId);
-                SendFilesAnnexFilesModel1.SendFileMsgId = guid;
-                SendFilesAnnexFilesModel1.HospitalId = systemusermode.HospitalId;
-                SendFilesAnnexFilesModel1.UserId = systemusermode.UserId;
-                SendFilesAnnexFilesModel1.FileName = clientpath + fileName;
-                SendFilesAnnexFilesModel1.AnnexPerson = systemusermode.UserName;
-                SendFilesAnnexFilesModel1.UploadTime = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-                sendfilesbll.AddSendAnnexFiles(SendFilesAnnexFilesModel1);
+                SendFilesAnnexFilesModel.UserGYMSysId = request.Params["userGYMSysId"];
+                SystemUser systemusermode = systemuserbll.GetSystemUserById(SendFilesAnnexFilesModel.UserGYMSysId);
+                SendFilesAnnexFilesModel.SendFileMsgId = guid;
+                SendFilesAnnexFilesModel.HospitalId = systemusermode.HospitalId;
+                SendFilesAnnexFilesModel.UserId = systemusermode.UserId;
+                SendFilesAnnexFilesModel.FileName = clientpath + fileName;
+                SendFilesAnnexFilesModel.AnnexPerson = systemusermode.UserName;
+                SendFilesAnnexFilesModel.UploadTime = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                sendfilesbll.AddSendAnnexFiles(SendFilesAnnexFilesModel);
                 #endregion
                 response.Write("1");
             }
@@ -636,8 +635,8 @@ namespace IXLETIX
             ZYXmlAjaxGet get = new ZYXmlAjaxGet(request);
             ZYXmlAjaxSend send = new ZYXmlAjaxSend();
             ISendFilesBLL sendfilesbll = new SendFilesBLL(hisDataObj);
-            string adzj = get.GetTextValue("ID");
-            bool result = sendfilesbll.DeleteSendAnnexFiles(" ID=" + SqlIdList(adzj));
+            string id = get.GetTextValue("ID");
+            bool result = sendfilesbll.DeleteSendAnnexFiles(" ID=" + SqlIdList(id));
             if (result)
             {
                 send.AddTextParam("re", "ok");

@@ -236,8 +236,7 @@ namespace IXLETIX.Files
         public DataSet acceptPerson(string strwhere)
         {
             ISendFilesDAL dal = GetDALInstance<ISendFilesDAL>(transfer);
-            DataSet ds = dal.acceptPerson(strwhere);
-            return ds;
+            return dal.acceptPerson(strwhere);
         }
 
         /// <summary>
