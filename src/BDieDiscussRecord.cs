@@ -25,7 +25,7 @@ namespace IXLETIX
 
             try
             {
-                string para = ((System.Web.UI.Page)page).Request.Params["para"];
+                string para = page.Request.Params["para"];
                 switch (para)
                 {
                     case "Search":
@@ -103,12 +103,12 @@ namespace IXLETIX
         public void Search()
         {
             ZYXmlAjaxGet ajaxget = new ZYXmlAjaxGet(request);
-            ZYXmlAjaxSend ajaxtend = new ZYXmlAjaxSend();
+            ZYXmlAjaxSend ajaxSend = new ZYXmlAjaxSend();
             IXLETIX.WorkRecord.IDieDiscussRecordBLL objBll = new IXLETIX.WorkRecord.DieDiscussRecordBLL(hisDataObj);
             StringBuilder sbWhere = new StringBuilder();
 
             string flag = "";
-            string script = "1";
+            string pageCount = "1";
             string htmlCode = "";
             string sqlAllWhere = "";
             string allcounts = "0";
@@ -142,16 +142,16 @@ namespace IXLETIX
                 allcounts = Convert.ToString(ds.Tables[0].Rows[0][0]);
 
                 //共有页数
-                script = Convert.ToString(ds.Tables[1].Rows[0][0]);
+                pageCount = Convert.ToString(ds.Tables[1].Rows[0][0]);
 
                 //查询数据集
                 htmlCode = CreateHtml(ds.Tables[2]);
                 //全部页面符合条件的数据加合计
                 sqlAllWhere = Convert.ToString(ds.Tables[3].Rows[0][0]);
 
-                ajaxtend.AddTextParam("rowCount", allcounts);
-                ajaxtend.AddTextParam("pageCount", script);
-                ajaxtend.AddTextParam("htmlCode", htmlCode);
+                ajaxSend.AddTextParam("rowCount", allcounts);
+                ajaxSend.AddTextParam("pageCount", pageCount);
+                ajaxSend.AddTextParam("htmlCode", htmlCode);
 
                 flag = "ok";
             }
@@ -161,15 +161,15 @@ namespace IXLETIX
             }
 
 
-            ajaxtend.AddTextParam("re", flag);
-            ajaxtend.Send(response);
+            ajaxSend.AddTextParam("re", flag);
+            ajaxSend.Send(response);
         }
 
         public void Save()
         {
 
             ZYXmlAjaxGet ajaxget = new ZYXmlAjaxGet(request);
-            ZYXmlAjaxSend ajaxtend = new ZYXmlAjaxSend();
+            ZYXmlAjaxSend ajaxSend = new ZYXmlAjaxSend();
             IXLETIX.WorkRecord.IDieDiscussRecordBLL objBll = new IXLETIX.WorkRecord.DieDiscussRecordBLL(hisDataObj);
             ZYHISModel.ZYOA.DieDiscussRecordModel model = new ZYHISModel.ZYOA.DieDiscussRecordModel();
 
@@ -209,15 +209,15 @@ namespace IXLETIX
                 flag = e.Message;
             }
 
-            ajaxtend.AddTextParam("re", flag);
-            ajaxtend.Send(response);
+            ajaxSend.AddTextParam("re", flag);
+            ajaxSend.Send(response);
         }
 
         public void Del()
         {
 
             ZYXmlAjaxGet ajaxget = new ZYXmlAjaxGet(request);
-            ZYXmlAjaxSend ajaxtend = new ZYXmlAjaxSend();
+            ZYXmlAjaxSend ajaxSend = new ZYXmlAjaxSend();
             IXLETIX.WorkRecord.IDieDiscussRecordBLL objBll = new IXLETIX.WorkRecord.DieDiscussRecordBLL(hisDataObj);
 
             string flag = "ok";
@@ -235,14 +235,14 @@ namespace IXLETIX
                 flag = e.Message;
             }
 
-            ajaxtend.AddTextParam("re", flag);
-            ajaxtend.Send(response);
+            ajaxSend.AddTextParam("re", flag);
+            ajaxSend.Send(response);
         }
 
         public void GetList()
         {
             ZYXmlAjaxGet ajaxget = new ZYXmlAjaxGet(request);
-            ZYXmlAjaxSend ajaxtend = new ZYXmlAjaxSend();
+            ZYXmlAjaxSend ajaxSend = new ZYXmlAjaxSend();
             IXLETIX.WorkRecord.IDieDiscussRecordBLL objBll = new IXLETIX.WorkRecord.DieDiscussRecordBLL(hisDataObj);
             string flag = "ok";
 
@@ -254,7 +254,7 @@ namespace IXLETIX
                 DataSet dsRecord = objBll.GetList(strWhere);
                 if (dsRecord != null && dsRecord.Tables.Count > 0)
                 {
-                    ajaxtend.AddCollectParam("DieDiscussRecord", dsRecord.Tables[0]);
+                    ajaxSend.AddCollectParam("DieDiscussRecord", dsRecord.Tables[0]);
                     
                 }
                 else
@@ -267,8 +267,8 @@ namespace IXLETIX
                 flag = e.Message;
             }
 
-            ajaxtend.AddTextParam("re", flag);
-            ajaxtend.Send(response);
+            ajaxSend.AddTextParam("re", flag);
+            ajaxSend.Send(response);
         }
    
         public void QueryUser()
@@ -305,7 +305,7 @@ namespace IXLETIX
         public void QueryUsers()
         {
             ZYXmlAjaxGet ajaxget = new ZYXmlAjaxGet(request);
-            ZYXmlAjaxSend ajaxtend = new ZYXmlAjaxSend();
+            ZYXmlAjaxSend ajaxSend = new ZYXmlAjaxSend();
             IXLETIX.WorkRecord.IDieDiscussRecordBLL objBLL = new IXLETIX.WorkRecord.DieDiscussRecordBLL(hisDataObj);
 
             string inputstr = SqlEscape(ajaxget.GetTextValue("inputstr"));
@@ -339,7 +339,7 @@ namespace IXLETIX
                         oldUserId = dr["USER_ID"].ToString();
                     }
                 }
-                ajaxtend.AddTextParam("htmlCode", htmlCode.ToString());
+                ajaxSend.AddTextParam("htmlCode", htmlCode.ToString());
 
             }
             catch (Exception e)
@@ -347,14 +347,14 @@ namespace IXLETIX
                 flag = e.Message;
             }
 
-            ajaxtend.AddTextParam("re", flag);
-            ajaxtend.Send(response);
+            ajaxSend.AddTextParam("re", flag);
+            ajaxSend.Send(response);
         }
 
         public void QueryDept()
         {
             ZYXmlAjaxGet ajaxget = new ZYXmlAjaxGet(request);
-            ZYXmlAjaxSend ajaxtend = new ZYXmlAjaxSend();
+            ZYXmlAjaxSend ajaxSend = new ZYXmlAjaxSend();
             IXLETIX.WorkRecord.IDieDiscussRecordBLL objBLL = new IXLETIX.WorkRecord.DieDiscussRecordBLL(hisDataObj);
             string flag = "ok";
             StringBuilder htmlCode = new StringBuilder();
@@ -369,7 +369,7 @@ namespace IXLETIX
                         htmlCode.Append("<option value='" + drTmp["DEPT_ID"] + "'>" + drTmp["DEPT_NAME"] + "</option>");
                     }
                 }
-                ajaxtend.AddTextParam("htmlCode", htmlCode.ToString());
+                ajaxSend.AddTextParam("htmlCode", htmlCode.ToString());
 
             }
             catch (Exception e)
@@ -377,13 +377,13 @@ namespace IXLETIX
                 flag = e.Message;
             }
 
-            ajaxtend.AddTextParam("re", flag);
-            ajaxtend.Send(response);
+            ajaxSend.AddTextParam("re", flag);
+            ajaxSend.Send(response);
         }
         public void QueryRole()
         {
             ZYXmlAjaxGet ajaxget = new ZYXmlAjaxGet(request);
-            ZYXmlAjaxSend ajaxtend = new ZYXmlAjaxSend();
+            ZYXmlAjaxSend ajaxSend = new ZYXmlAjaxSend();
             ZYHISBLLComm.IRoleBL roleBLL = new ZYHISBLLComm.RoleBL(hisDataObj);
             string flag = "ok";
             StringBuilder htmlCode = new StringBuilder();
@@ -398,7 +398,7 @@ namespace IXLETIX
                         htmlCode.Append("<option value='" + drTmp["ROLE_ID"] + "'>" + drTmp["ROLE_NAME"] + "</option>");
                     }
                 }
-                ajaxtend.AddTextParam("htmlCode", htmlCode.ToString());
+                ajaxSend.AddTextParam("htmlCode", htmlCode.ToString());
 
             }
             catch (Exception e)
@@ -406,8 +406,8 @@ namespace IXLETIX
                 flag = e.Message;
             }
 
-            ajaxtend.AddTextParam("re", flag);
-            ajaxtend.Send(response);
+            ajaxSend.AddTextParam("re", flag);
+            ajaxSend.Send(response);
         }
     }
 }

@@ -25,7 +25,7 @@ namespace IXLETIX
 
             try
             {
-                string para = ((System.Web.UI.Page)page).Request.Params["para"];
+                string para = page.Request.Params["para"];
                 switch (para)
                 {
                     case "Search":
@@ -88,12 +88,12 @@ namespace IXLETIX
         public void Search()
         {
             ZYXmlAjaxGet ajaxget = new ZYXmlAjaxGet(request);
-            ZYXmlAjaxSend ajaxtend = new ZYXmlAjaxSend();
+            ZYXmlAjaxSend ajaxSend = new ZYXmlAjaxSend();
             IXLETIX.WorkRecord.INursingCheckRoomRecordBLL objBll = new IXLETIX.WorkRecord.NursingCheckRoomRecordBLL(hisDataObj);
             StringBuilder sbWhere = new StringBuilder();
 
             string flag = "";
-            string script = "1";
+            string pageCount = "1";
             string htmlCode = "";
             string sqlAllWhere = "";
             string allcounts = "0";
@@ -126,16 +126,16 @@ namespace IXLETIX
                 allcounts = Convert.ToString(ds.Tables[0].Rows[0][0]);
 
                 //共有页数
-                script = Convert.ToString(ds.Tables[1].Rows[0][0]);
+                pageCount = Convert.ToString(ds.Tables[1].Rows[0][0]);
 
                 //查询数据集
                 htmlCode = CreateHtml(ds.Tables[2]);
                 //全部页面符合条件的数据加合计
                 sqlAllWhere = Convert.ToString(ds.Tables[3].Rows[0][0]);
 
-                ajaxtend.AddTextParam("rowCount", allcounts);
-                ajaxtend.AddTextParam("pageCount", script);
-                ajaxtend.AddTextParam("htmlCode", htmlCode);
+                ajaxSend.AddTextParam("rowCount", allcounts);
+                ajaxSend.AddTextParam("pageCount", pageCount);
+                ajaxSend.AddTextParam("htmlCode", htmlCode);
 
                 flag = "ok";
             }
@@ -145,15 +145,15 @@ namespace IXLETIX
             }
 
 
-            ajaxtend.AddTextParam("re", flag);
-            ajaxtend.Send(response);
+            ajaxSend.AddTextParam("re", flag);
+            ajaxSend.Send(response);
         }
 
         public void Save()
         {
 
             ZYXmlAjaxGet ajaxget = new ZYXmlAjaxGet(request);
-            ZYXmlAjaxSend ajaxtend = new ZYXmlAjaxSend();
+            ZYXmlAjaxSend ajaxSend = new ZYXmlAjaxSend();
             IXLETIX.WorkRecord.INursingCheckRoomRecordBLL objBll = new IXLETIX.WorkRecord.NursingCheckRoomRecordBLL(hisDataObj);
             ZYHISBLLComm.IDepartmentBL deptBll = new ZYHISBLLComm.DepartmentBL(hisDataObj);
             ZYHISModel.ZYOA.NursingCheckRoomRecordModel model = new ZYHISModel.ZYOA.NursingCheckRoomRecordModel();
@@ -193,15 +193,15 @@ namespace IXLETIX
                 flag = e.Message;
             }
 
-            ajaxtend.AddTextParam("re", flag);
-            ajaxtend.Send(response);
+            ajaxSend.AddTextParam("re", flag);
+            ajaxSend.Send(response);
         }
 
         public void Del()
         {
 
             ZYXmlAjaxGet ajaxget = new ZYXmlAjaxGet(request);
-            ZYXmlAjaxSend ajaxtend = new ZYXmlAjaxSend();
+            ZYXmlAjaxSend ajaxSend = new ZYXmlAjaxSend();
             IXLETIX.WorkRecord.INursingCheckRoomRecordBLL objBll = new IXLETIX.WorkRecord.NursingCheckRoomRecordBLL(hisDataObj);
 
             string flag = "ok";
@@ -219,14 +219,14 @@ namespace IXLETIX
                 flag = e.Message;
             }
 
-            ajaxtend.AddTextParam("re", flag);
-            ajaxtend.Send(response);
+            ajaxSend.AddTextParam("re", flag);
+            ajaxSend.Send(response);
         }
 
         public void GetList()
         {
             ZYXmlAjaxGet ajaxget = new ZYXmlAjaxGet(request);
-            ZYXmlAjaxSend ajaxtend = new ZYXmlAjaxSend();
+            ZYXmlAjaxSend ajaxSend = new ZYXmlAjaxSend();
             IXLETIX.WorkRecord.INursingCheckRoomRecordBLL objBll = new IXLETIX.WorkRecord.NursingCheckRoomRecordBLL(hisDataObj);
             string flag = "ok";
 
@@ -238,7 +238,7 @@ namespace IXLETIX
                 DataSet dsRecord = objBll.GetList(strWhere);
                 if (dsRecord != null && dsRecord.Tables.Count > 0)
                 {
-                    ajaxtend.AddCollectParam("model", dsRecord.Tables[0]);
+                    ajaxSend.AddCollectParam("model", dsRecord.Tables[0]);
 
                 }
                 else
@@ -251,8 +251,8 @@ namespace IXLETIX
                 flag = e.Message;
             }
 
-            ajaxtend.AddTextParam("re", flag);
-            ajaxtend.Send(response);
+            ajaxSend.AddTextParam("re", flag);
+            ajaxSend.Send(response);
         }
 
         public void QueryInPatient()

@@ -90,15 +90,15 @@ namespace IXLETIX
                 where = where + " AND education='" + teacherEducation.Replace("'", "''") + "'";
             }
 
-            NursingTeacherInfoBLL nsBLL;
+            NursingTeacherInfoBLL ntBLL;
             DataSet ds;
             int countNumber;
             int countPage;
 
-            nsBLL = new NursingTeacherInfoBLL(hisDataObj);
-            ds = nsBLL.GetTeacherInfoList(where, pageSize, pageIndex);
-            countNumber = nsBLL.GetCount(where);
-            countPage = nsBLL.GetTeacherInfoPages(where, pageSize);
+            ntBLL = new NursingTeacherInfoBLL(hisDataObj);
+            ds = ntBLL.GetTeacherInfoList(where, pageSize, pageIndex);
+            countNumber = ntBLL.GetCount(where);
+            countPage = ntBLL.GetTeacherInfoPages(where, pageSize);
             ds.Tables[2].Columns[0].ColumnName = "ID";
             ds.Tables[2].Columns[1].ColumnName = "TEACHER_NAME";
             ds.Tables[2].Columns[2].ColumnName = "TEACHER_SEX";
@@ -147,7 +147,7 @@ namespace IXLETIX
         {
             ZYXmlAjaxGet reader = new ZYXmlAjaxGet(request);
             ZYXmlAjaxSend sender = new ZYXmlAjaxSend();
-            NursingTeacherInfoBLL nbBLL = new NursingTeacherInfoBLL(hisDataObj);
+            NursingTeacherInfoBLL ntBLL = new NursingTeacherInfoBLL(hisDataObj);
             NursingTeacherInfoModel model = new NursingTeacherInfoModel();
             model.TeacherName = reader.GetTextValue("TeacherName");
             model.Gender = reader.GetTextValue("TeacherSex");
@@ -163,7 +163,7 @@ namespace IXLETIX
             model.DeptName = bll.GetDepartmentById(model.DeptId).DeptName;
             model.HospitalId = hisDataObj.HospitalId;
 
-            bool flag = nbBLL.AddTeacherInfo(model);
+            bool flag = ntBLL.AddTeacherInfo(model);
             if (flag)
             {
                 sender.AddTextParam(AjaxResultArgu, "success");
@@ -204,7 +204,7 @@ namespace IXLETIX
             ZYXmlAjaxGet reader = new ZYXmlAjaxGet(request);
             ZYXmlAjaxSend sender = new ZYXmlAjaxSend();
             bool flag = false;
-            NursingTeacherInfoBLL nbBLL = new NursingTeacherInfoBLL(hisDataObj);
+            NursingTeacherInfoBLL ntBLL = new NursingTeacherInfoBLL(hisDataObj);
             NursingTeacherInfoModel model = new NursingTeacherInfoModel();
             model.Id = int.Parse(reader.GetTextValue("ID"));
             model.TeacherName = reader.GetTextValue("TeacherName");
@@ -217,7 +217,7 @@ namespace IXLETIX
             model.Reward = reader.GetTextValue("TeacherReward");
             model.TeachingSituation = reader.GetTextValue("TeacherSituation");
 
-            flag = nbBLL.UpdateTeacherInfo(model);
+            flag = ntBLL.UpdateTeacherInfo(model);
             if (flag)
             {
                 sender.AddTextParam(AjaxResultArgu, "success");
@@ -239,7 +239,7 @@ namespace IXLETIX
             bool flag = false;
             ITransfer transfer = new Transfer();
             string ids = reader.GetTextValue("ID");
-            NursingTeacherInfoBLL nbBLL = new NursingTeacherInfoBLL(hisDataObj);
+            NursingTeacherInfoBLL ntBLL = new NursingTeacherInfoBLL(hisDataObj);
             NursingTeacherInfoModel model = new NursingTeacherInfoModel();
             List<string> idList = new List<string>();
             foreach (string idText in (ids ?? "").Split(','))
@@ -252,7 +252,7 @@ namespace IXLETIX
             }
             string strWhere = " Id IN (" + string.Join(",", idList.ToArray()) + ")";
 
-            flag = nbBLL.DeleteTeacherInfo(strWhere);
+            flag = ntBLL.DeleteTeacherInfo(strWhere);
             if (flag)
             {
                 sender.AddTextParam(AjaxResultArgu, "success");

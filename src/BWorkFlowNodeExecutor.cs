@@ -22,13 +22,13 @@ namespace IXLETIX
             : base(page)
         {
 
-            request = ((System.Web.UI.Page)page).Request;
-            response = ((System.Web.UI.Page)page).Response;
+            request = page.Request;
+            response = page.Response;
 
             try
             {
                 // An unknown or missing "para" matches no case, so no reply is written.
-                string type = ((System.Web.UI.Page)page).Request.Params["para"];
+                string type = page.Request.Params["para"];
 
                 switch (type)
                 {
