@@ -69,7 +69,7 @@ namespace IXLETIX
                             OAMenuTree.Append(",url:'" + parentRow["POPEDOM_URL"] + "'");
                         //得到子菜单
                         DataRow[] childDataRows = ds.Tables[0].Select("PARENT_ID = " + parentRow["POPEDOM_ITEM_ID"]);
-                        OAMenuTree = GetMenuTreeJson1(ds, childDataRows, OAMenuTree);
+                        OAMenuTree = GetChildMenuTreeJson(ds, childDataRows, OAMenuTree);
                         OAMenuTree.Append("},");
                     }
                 }
@@ -91,7 +91,7 @@ namespace IXLETIX
             return OAMenuTree.ToString();
         }
 
-        public StringBuilder GetMenuTreeJson1(DataSet ds, DataRow[] drs, StringBuilder OAMenuTree)
+        public StringBuilder GetChildMenuTreeJson(DataSet ds, DataRow[] drs, StringBuilder OAMenuTree)
         {
             try
             {
@@ -105,7 +105,7 @@ namespace IXLETIX
                             OAMenuTree.Append(",url:'" + dr["POPEDOM_URL"] + "'");
                         //得到子菜单
                         DataRow[] drList = ds.Tables[0].Select("PARENT_ID = '" + dr["POPEDOM_ITEM_ID"] + "'");
-                        OAMenuTree = GetMenuTreeJson1(ds, drList, OAMenuTree);
+                        OAMenuTree = GetChildMenuTreeJson(ds, drList, OAMenuTree);
                         OAMenuTree.Append("},");
                     }
                     OAMenuTree.Length = OAMenuTree.Length - 1;

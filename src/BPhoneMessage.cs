@@ -246,7 +246,7 @@ namespace IXLETIX
         {
             ZYXmlAjaxGet zxa = new ZYXmlAjaxGet(request);
             ZYXmlAjaxSend zas = new ZYXmlAjaxSend();
-            IPhoneMessageBLL pub = new PhoneMessageBLL(hisDataObj);
+            IPhoneMessageBLL pmb = new PhoneMessageBLL(hisDataObj);
             string resultvalue = "ok";
             try
             {
@@ -254,7 +254,7 @@ namespace IXLETIX
                 // SqlIds lets only comma-separated integers reach the IN list, for example "3,
                 // 5,-1". An empty ids gives "IN ()".
                 string StrWhere = " MESSAGE_ID IN (" + SqlIds(ids) + ")";
-                if (!pub.Del(StrWhere))
+                if (!pmb.Del(StrWhere))
                     resultvalue = "删除失败！";
             }
             catch (Exception ex)
@@ -272,7 +272,7 @@ namespace IXLETIX
             ITransfer tran = new Transfer();
             ZYXmlAjaxGet zxa = new ZYXmlAjaxGet(request);
             ZYXmlAjaxSend zas = new ZYXmlAjaxSend();
-            IPhoneMessageBLL pub = new PhoneMessageBLL(tran, hisDataObj);
+            IPhoneMessageBLL pmb = new PhoneMessageBLL(tran, hisDataObj);
             PhoneMessageModel pmm = new PhoneMessageModel();
             string resultvalue = "ok";
             try
@@ -297,7 +297,7 @@ namespace IXLETIX
                     // fields agree.
                     pmm.ExpectTime = pmm.SendTime;
                     pmm.CreateTime = pmm.SendTime;
-                    if (!pub.Add(pmm))
+                    if (!pmb.Add(pmm))
                         throw (new Exception("短信发送失败！"));
                 }
                 // No row is written until ExecuteAll. Any failed Add throws and rolls back the
@@ -442,7 +442,7 @@ namespace IXLETIX
         {
             ZYXmlAjaxGet zxa = new ZYXmlAjaxGet(request);
             ZYXmlAjaxSend zas = new ZYXmlAjaxSend();
-            IPhoneMessageBLL pub = new PhoneMessageBLL(hisDataObj);
+            IPhoneMessageBLL pmb = new PhoneMessageBLL(hisDataObj);
             StringBuilder strWhere = new StringBuilder();
             string resultvalue = "";
             string pageCount = "1";
@@ -464,7 +464,7 @@ namespace IXLETIX
                 if (!string.IsNullOrEmpty(dtm2))
                     strWhere.Append(" AND A.CREATE_TIME <= '" + SqlText(dtm2) + "'");
                 #endregion
-                DataSet ds = pub.GetListByStrWherePaging(strWhere.ToString(), pageIndex, pageSize, "");
+                DataSet ds = pmb.GetListByStrWherePaging(strWhere.ToString(), pageIndex, pageSize, "");
                 #region 给参数赋值
                 rowCount = Convert.ToString(ds.Tables[0].Rows[0][0]);
                 pageCount = Convert.ToString(ds.Tables[1].Rows[0][0]);
@@ -532,15 +532,15 @@ namespace IXLETIX
             ITransfer tran = new Transfer();
             ZYXmlAjaxGet zxa = new ZYXmlAjaxGet(request);
             ZYXmlAjaxSend zas = new ZYXmlAjaxSend();
-            IPhoneGroupUserBLL pub = new PhoneGroupUserBLL(tran, hisDataObj);
-            PhoneGroupUserModel pum = new PhoneGroupUserModel();
+            IPhoneGroupUserBLL pgu = new PhoneGroupUserBLL(tran, hisDataObj);
+            PhoneGroupUserModel pgum = new PhoneGroupUserModel();
             string resultvalue = "ok";
             try
             {
-                pum.PhoneGroupId = Convert.ToInt32(zxa.GetTextValue("PhoneGroupId"));
+                pgum.PhoneGroupId = Convert.ToInt32(zxa.GetTextValue("PhoneGroupId"));
                 // Deleting first makes the save idempotent. An empty userids leaves the group with
                 // no members.
-                if (!pub.Del(" PHONE_GROUP_ID = " + pum.PhoneGroupId))
+                if (!pgu.Del(" PHONE_GROUP_ID = " + pgum.PhoneGroupId))
                     throw (new Exception("保存失败！"));
                 // Without this empty check, Split would give [""] and Convert.ToInt32 would throw.
                 if (!string.IsNullOrEmpty(zxa.GetTextValue("userids")))
@@ -550,8 +550,8 @@ namespace IXLETIX
                     {
                         // The model is reused, so only UserId changes between inserts. Duplicate
                         // ids in the list insert duplicate rows.
-                        pum.UserId = Convert.ToInt32(sNumber);
-                        if (!pub.Add(pum))
+                        pgum.UserId = Convert.ToInt32(sNumber);
+                        if (!pgu.Add(pgum))
                             throw (new Exception("保存失败！"));
                     }
                 }
@@ -572,7 +572,7 @@ namespace IXLETIX
         {
             ZYXmlAjaxGet zxa = new ZYXmlAjaxGet(request);
             ZYXmlAjaxSend zas = new ZYXmlAjaxSend();
-            IPhoneGroupBLL pub = new PhoneGroupBLL(hisDataObj);
+            IPhoneGroupBLL pgb = new PhoneGroupBLL(hisDataObj);
             StringBuilder strWhere = new StringBuilder();
             string resultvalue = "ok";
             string htmlCode = "";
@@ -583,7 +583,7 @@ namespace IXLETIX
                 if (!string.IsNullOrEmpty(inputstr))
                     strWhere.Append(" AND GROUP_NAME LIKE '%" + SqlText(inputstr) + "%'");
                 #endregion
-                DataSet ds = pub.GetQueryResult(strWhere.ToString());
+                DataSet ds = pgb.GetQueryResult(strWhere.ToString());
                 // A result with no tables yields an empty fragment rather than an error.
                 if (ds.Tables.Count > 0)
                     htmlCode = CreatePhoneGroupHtmlCode(ds.Tables[0]);
@@ -625,19 +625,19 @@ namespace IXLETIX
         {
             ZYXmlAjaxGet zxa = new ZYXmlAjaxGet(request);
             ZYXmlAjaxSend zas = new ZYXmlAjaxSend();
-            IPhoneGroupBLL pub = new PhoneGroupBLL(hisDataObj);
-            PhoneGroupModel pum = new PhoneGroupModel();
+            IPhoneGroupBLL pgb = new PhoneGroupBLL(hisDataObj);
+            PhoneGroupModel pgm = new PhoneGroupModel();
             string resultvalue = "ok";
             try
             {
-                pum.ID = Convert.ToInt32(zxa.GetTextValue("ID"));
-                pum.GroupName = zxa.GetTextValue("GroupName");
-                pum.FlagInvalid = zxa.GetTextValue("FlagInvalid");
+                pgm.ID = Convert.ToInt32(zxa.GetTextValue("ID"));
+                pgm.GroupName = zxa.GetTextValue("GroupName");
+                pgm.FlagInvalid = zxa.GetTextValue("FlagInvalid");
                 bool saved;
-                if (pum.ID == -1)
-                    saved = pub.Add(pum); 
+                if (pgm.ID == -1)
+                    saved = pgb.Add(pgm); 
                 else
-                    saved = pub.Update(pum);
+                    saved = pgb.Update(pgm);
                 if (!saved)
                     throw (new Exception("保存失败！"));
             }
@@ -656,16 +656,16 @@ namespace IXLETIX
             ITransfer tran = new Transfer();
             ZYXmlAjaxGet zxa = new ZYXmlAjaxGet(request);
             ZYXmlAjaxSend zas = new ZYXmlAjaxSend();
-            IPhoneGroupUserBLL pub = new PhoneGroupUserBLL(tran, hisDataObj);
+            IPhoneGroupUserBLL pgu = new PhoneGroupUserBLL(tran, hisDataObj);
             string resultvalue = "ok";
             try
             {
                 // ids is validated once and reused in both statements, so they always target the
                 // same set.
                 string ids = SqlIds(zxa.GetTextValue("ids"));
-                if (!pub.ToCancel("ID IN (" + ids + ")"))
+                if (!pgu.ToCancel("ID IN (" + ids + ")"))
                     throw (new Exception("删除失败！"));
-                if (!pub.Del(" PHONE_GROUP_ID IN (" + ids + ")"))
+                if (!pgu.Del(" PHONE_GROUP_ID IN (" + ids + ")"))
                     throw (new Exception("删除失败！"));
                 tran.ExecuteAll();
             }
@@ -684,17 +684,17 @@ namespace IXLETIX
         {
             ZYXmlAjaxGet zxa = new ZYXmlAjaxGet(request);
             ZYXmlAjaxSend zas = new ZYXmlAjaxSend();
-            IPhoneGroupBLL pub = new PhoneGroupBLL(hisDataObj);
-            PhoneGroupModel pum = new PhoneGroupModel();
+            IPhoneGroupBLL pgb = new PhoneGroupBLL(hisDataObj);
+            PhoneGroupModel pgm = new PhoneGroupModel();
             string resultvalue = "ok";
             try
             {
                 string id = zxa.GetTextValue("id");
-                pum = pub.GetModelById(id);
-                if (pum == null)
+                pgm = pgb.GetModelById(id);
+                if (pgm == null)
                     throw (new Exception("获取群组信息失败！"));
-                zas.AddTextParam("GroupName", pum.GroupName);
-                zas.AddTextParam("FlagInvalid", pum.FlagInvalid);
+                zas.AddTextParam("GroupName", pgm.GroupName);
+                zas.AddTextParam("FlagInvalid", pgm.FlagInvalid);
             }
             catch (Exception ex)
             {
@@ -710,14 +710,14 @@ namespace IXLETIX
         {
             ZYXmlAjaxGet zxa = new ZYXmlAjaxGet(request);
             ZYXmlAjaxSend zas = new ZYXmlAjaxSend();
-            IPhoneGroupBLL pub = new PhoneGroupBLL(hisDataObj);
+            IPhoneGroupBLL pgb = new PhoneGroupBLL(hisDataObj);
             string resultvalue = "ok";
             try
             {
                 StringBuilder sbHtmlCode = new StringBuilder();
                 // Only groups with FLAG_INVALID '0' appear, sorted by name. The ORDER BY rides on
                 // the appended condition string.
-                DataSet ds = pub.GetQueryResult(" AND FLAG_INVALID = '0' ORDER BY GROUP_NAME");               
+                DataSet ds = pgb.GetQueryResult(" AND FLAG_INVALID = '0' ORDER BY GROUP_NAME");               
                 if (ds.Tables.Count > 0)
                 {
                     foreach (DataRow dr in ds.Tables[0].Rows)

@@ -709,8 +709,8 @@ namespace IXLETIX
         /// </summary>
         public void DownLoad()
         {
-            string path1 = request.Params["path"];
-            string fileName = Path.GetFullPath(server.MapPath("~/" + path1));
+            string path = request.Params["path"];
+            string fileName = Path.GetFullPath(server.MapPath("~/" + path));
             string baseDir = Path.GetFullPath(server.MapPath("~/uploadFiles/"));
             if (!baseDir.EndsWith(Path.DirectorySeparatorChar.ToString()))
                 baseDir += Path.DirectorySeparatorChar;

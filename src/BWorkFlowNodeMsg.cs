@@ -169,8 +169,8 @@ namespace IXLETIX
                         throw new Exception("删除节点信息失败！");
                 }
 
-                string whereStr1 = " ID IN (" + ids + ")";
-                if (!bllMsg.Del(whereStr1))
+                string strWhere = " ID IN (" + ids + ")";
+                if (!bllMsg.Del(strWhere))
                     throw new Exception("删除节点信息失败！");
                 if (!bllExecutor.Del("work_flow_node_id IN (" + ids + ")"))
                     throw new Exception("删除执行人信息失败！");
@@ -205,8 +205,8 @@ namespace IXLETIX
             {
                 string workFlowMsgId = content.GetTextValue("workFlowMsgId");
 
-                string whereStr1 = " A.work_flow_msg_id = " + Convert.ToInt32(workFlowMsgId);
-                DataSet ds = bllMsg.GetList(whereStr1);
+                string strWhere = " A.work_flow_msg_id = " + Convert.ToInt32(workFlowMsgId);
+                DataSet ds = bllMsg.GetList(strWhere);
                 if (ds != null && ds.Tables.Count > 0)
                 {
                     string htmlCode = this.CreateHtml(ds.Tables[0]);
@@ -242,8 +242,8 @@ namespace IXLETIX
             {
                 string id = content.GetTextValue("ID");
 
-                string whereStr1 = " A.ID= " + Convert.ToInt32(id);
-                DataSet ds = bllMsg.GetList(whereStr1);
+                string strWhere = " A.ID= " + Convert.ToInt32(id);
+                DataSet ds = bllMsg.GetList(strWhere);
                 if (ds != null && ds.Tables.Count > 0)
                 {
                     send.AddCollectParam("model", ds.Tables[0]);
