@@ -67,12 +67,9 @@ namespace IXLETIX.WorkPlan
             ZYXmlAjaxSend sender = new ZYXmlAjaxSend();
             string BeginTime = reader.GetTextValue("BeginTime");
             string EndTime = reader.GetTextValue("EndTime");
-            string PlanTypeName = "";
-            PlanTypeName = reader.GetTextValue("PlanTypeName");
-            string PlanWriter = "";
-            PlanWriter = reader.GetTextValue("PlanWriter");
-            string DeptName = "";
-            DeptName = reader.GetTextValue("DeptName");
+            string PlanTypeName = reader.GetTextValue("PlanTypeName");
+            string PlanWriter = reader.GetTextValue("PlanWriter");
+            string DeptName = reader.GetTextValue("DeptName");
             int PageSize = Convert.ToInt32(reader.GetTextValue("PageSize"));
             int PageIndex = Convert.ToInt32(reader.GetTextValue("PageIndex"));
             StringBuilder queryBuilder = new StringBuilder();
@@ -129,9 +126,8 @@ namespace IXLETIX.WorkPlan
             ZYXmlAjaxSend sender = new ZYXmlAjaxSend();
             string id = reader.GetTextValue("id");
             IWorkPlanBLL bll = new WorkPlanBLL(hisDataObj);
-            WorkPlanMsgModel model = new WorkPlanMsgModel();
-            model = bll.GetModelById(id);
-            BWorkPlanManage bll2 = new BWorkPlanManage(page);
+            WorkPlanMsgModel model = bll.GetModelById(id);
+            BWorkPlanManage workPlanManage = new BWorkPlanManage(page);
             if (model != null)
             {
                 sender.AddTextParam("PlanTypeName", model.PlanTypeName);
@@ -140,7 +136,7 @@ namespace IXLETIX.WorkPlan
                 sender.AddTextParam("PlanEndDate", model.PlanEndDate);
                 sender.AddTextParam("PlanSimpleIntroduction", model.PlanSimpleIntroduction);
                 sender.AddTextParam("PlanContent", model.PlanContent);
-                sender.AddTextParam("AcceptOptions", bll2.GetOpnions(id));
+                sender.AddTextParam("AcceptOptions", workPlanManage.GetOpnions(id));
                 sender.AddTextParam("hidUserSysIds", GetReportOjbectUserSysIds(id));
                 sender.Send(response);
             }
@@ -186,8 +182,6 @@ namespace IXLETIX.WorkPlan
                 userName = user.UserName;
             }
 
-            model.DeptName = deptName;
-            model.DeptId = deptId;
             model.PlanWriter = userName;
             model.UserId = userId;
             model.UserGYMSysId = hisDataObj.UserGYMSysId;
@@ -199,19 +193,18 @@ namespace IXLETIX.WorkPlan
 
                     throw new Exception("向work_plan_msg插入数据失败！");
                 }
-                string workplan_msg_id = "0";
-                workplan_msg_id = workplanBLL.GetMaxId();
-                string[] ss = reader.GetTextValue("AcceptPersons").Split(',');
+                string workplan_msg_id = workplanBLL.GetMaxId();
+                string[] acceptPersons = reader.GetTextValue("AcceptPersons").Split(',');
                 string[] sysIds = useSysIds.Split(',');
                 int count = 0;
-                foreach (string accpetPersonName in ss)
+                foreach (string accpetPersonName in acceptPersons)
                 {
                     WorkPlanAcceptPersonModel workplanpersonmodel = new WorkPlanAcceptPersonModel();
                     workplanpersonmodel.AcceptPerson = accpetPersonName;
-                    workplanpersonmodel.WorkPlanMsgId = (Convert.ToInt32(workplan_msg_id));
+                    workplanpersonmodel.WorkPlanMsgId = Convert.ToInt32(workplan_msg_id);
                     workplanpersonmodel.AcceptStatus = "0";
                     workplanpersonmodel.UserGYMSysId = sysIds[count];
-                    workplanpersonmodel.UserId = ((ZYHISModel.User)userBLL.GetSystemUserById(sysIds[count])).UserId;
+                    workplanpersonmodel.UserId = userBLL.GetSystemUserById(sysIds[count]).UserId;
                     workplanpersonmodel.HospitalId = hisDataObj.HospitalId;
                     if (!workplanmanageBLL.AddNewRecord(workplanpersonmodel))
                     {
@@ -244,8 +237,7 @@ namespace IXLETIX.WorkPlan
 
             IWorkPlanBLL workplanBLL = new WorkPlanBLL(transfer, hisDataObj);
             IWorkPlanManageBLL workplanmanageBLL = new WorkPlanManageBLL(transfer, hisDataObj);
-            WorkPlanMsgModel model = new WorkPlanMsgModel();
-            model = workplanBLL.GetModelById(Id);
+            WorkPlanMsgModel model = workplanBLL.GetModelById(Id);
             model.InitByXML(reader.XmlDoc);
             //根据登陆的工作系统部门号查找部门名称 
             IDepartmentBL deptBLL = new DepartmentBL(hisDataObj);
@@ -267,8 +259,6 @@ namespace IXLETIX.WorkPlan
             {
                 userId = user.UserId;
             }
-            model.DeptName = deptName;
-            model.DeptId = deptId;
             model.UserGYMSysId = hisDataObj.UserGYMSysId;
             try
             {
@@ -285,7 +275,7 @@ namespace IXLETIX.WorkPlan
                 //汇报对象人员工作系统号
                 useSysIds = reader.GetTextValue("userSysIds");
                 string workplan_msg_id = "0";
-                string[] ss = reader.GetTextValue("AcceptPersons").Split(',');
+                string[] acceptPersons = reader.GetTextValue("AcceptPersons").Split(',');
                 string[] sysIds = useSysIds.Split(',');
                 int count = 0;
                 //保存数据
@@ -295,17 +285,16 @@ namespace IXLETIX.WorkPlan
                 }
                 workplan_msg_id = workplanBLL.GetMaxId();
                 //循环添加数据
-                foreach (string accpetPersonName in ss)
+                foreach (string accpetPersonName in acceptPersons)
                 {
                     WorkPlanAcceptPersonModel workplanpersonmodel = new WorkPlanAcceptPersonModel();
                     workplanpersonmodel.AcceptPerson = accpetPersonName;
                     workplanpersonmodel.AcceptStatus = "0";
                     workplanpersonmodel.AccpetPersonOpinion = "";
                     workplanpersonmodel.AcceptDate = "";
-                    workplanpersonmodel.WorkPlanMsgId = (Convert.ToInt32(workplan_msg_id));
-                    workplanpersonmodel.AcceptStatus = "0";
+                    workplanpersonmodel.WorkPlanMsgId = Convert.ToInt32(workplan_msg_id);
                     workplanpersonmodel.UserGYMSysId = sysIds[count];
-                    workplanpersonmodel.UserId = ((ZYHISModel.User)userBLL.GetSystemUserById(sysIds[count])).UserId;
+                    workplanpersonmodel.UserId = userBLL.GetSystemUserById(sysIds[count]).UserId;
                     workplanpersonmodel.HospitalId = hisDataObj.HospitalId;
                     if (!workplanmanageBLL.AddNewRecord(workplanpersonmodel))
                     {

@@ -58,17 +58,14 @@ namespace IXLETIX.WorkPlan
         {
 
             ZYXmlAjaxGet xmlGet = new ZYXmlAjaxGet(request);
-            ZYXmlAjaxSend getSend = new ZYXmlAjaxSend();
+            ZYXmlAjaxSend xmlSend = new ZYXmlAjaxSend();
 
 
             string BeginTime = xmlGet.GetTextValue("BeginTime");
             string EndTime = xmlGet.GetTextValue("EndTime");
-            string PlanTypeName = "";
-            PlanTypeName = xmlGet.GetTextValue("PlanTypeName");
-            string PlanWriter = "";
-            PlanWriter = xmlGet.GetTextValue("PlanWriter");
-            string PlanDeptName = "";
-            PlanDeptName = xmlGet.GetTextValue("DeptName");
+            string PlanTypeName = xmlGet.GetTextValue("PlanTypeName");
+            string PlanWriter = xmlGet.GetTextValue("PlanWriter");
+            string PlanDeptName = xmlGet.GetTextValue("DeptName");
             int PageSize = Convert.ToInt32(xmlGet.GetTextValue("PageSize"));
             int PageIndex = Convert.ToInt32(xmlGet.GetTextValue("PageIndex"));
             StringBuilder sb = new StringBuilder();
@@ -107,14 +104,14 @@ namespace IXLETIX.WorkPlan
             DataSet ds = workPlanManageBLL.GetQueryData(sb.ToString(), PageSize, PageIndex);
             if (ds == null || ds.Tables[0].Rows.Count == 0)
             {
-                getSend.AddTextParam("recordCounts", "0");
-                getSend.Send(response);
+                xmlSend.AddTextParam("recordCounts", "0");
+                xmlSend.Send(response);
             }
             else
             {
-                getSend.AddTextParam("RecordCount", recordCount.ToString());
-                getSend.AddTextParam("WorkPlanManageList", CreateHtml(ds.Tables[0]));
-                getSend.Send(response);
+                xmlSend.AddTextParam("RecordCount", recordCount.ToString());
+                xmlSend.AddTextParam("WorkPlanManageList", CreateHtml(ds.Tables[0]));
+                xmlSend.Send(response);
             }
             
 
@@ -161,8 +158,7 @@ namespace IXLETIX.WorkPlan
             string id = xmlGet.GetTextValue("id");
             string id1 = xmlGet.GetTextValue("id1");
             IWorkPlanBLL workPlanBLL = new WorkPlanBLL(hisDataObj);
-            ZYHISModel.ZYOA.WorkPlan.WorkPlanMsgModel workPlanMsgModel= new ZYHISModel.ZYOA.WorkPlan.WorkPlanMsgModel();
-            workPlanMsgModel = workPlanBLL.GetModelById(id1);
+            ZYHISModel.ZYOA.WorkPlan.WorkPlanMsgModel workPlanMsgModel = workPlanBLL.GetModelById(id1);
             if (workPlanMsgModel != null)
             {
                 xmlSend.AddTextParam("PlanTypeName", workPlanMsgModel.PlanTypeName);
@@ -200,7 +196,7 @@ namespace IXLETIX.WorkPlan
             string userCode = "";
             foreach (DataRow row in result.Rows)
             {
-                userCode = ((User)userBL.GetSystemUserById(row[0].ToString()))?.UserCode;
+                userCode = userBL.GetSystemUserById(row[0].ToString())?.UserCode;
                 sb.Append(row[1]+"【" +userCode + "】:" + row[2] + "\r\n");
             }
             return sb.ToString();
@@ -214,7 +210,7 @@ namespace IXLETIX.WorkPlan
             string userCode = "";
             foreach (DataRow row in result.Rows)
             {
-                userCode = ((User)userBL.GetSystemUserById(row[0].ToString()))?.UserCode;
+                userCode = userBL.GetSystemUserById(row[0].ToString())?.UserCode;
                 sb.Append(row[1] + "【" + userCode + "】，");
             }
             if (sb.Length == 0)
@@ -278,8 +274,7 @@ namespace IXLETIX.WorkPlan
             string flag_save_submit = xmlGet.GetTextValue("flag_save_submit");
             ZYXmlAjaxSend xmlSend = new ZYXmlAjaxSend();
             IWorkPlanManageBLL workPlanManageBLL = new WorkPlanManageBLL(hisDataObj);
-            ZYHISModel.ZYOA.WorkPlan.WorkPlanAcceptPersonModel workPlanManageModel = new ZYHISModel.ZYOA.WorkPlan.WorkPlanAcceptPersonModel();
-            workPlanManageModel = workPlanManageBLL.GetModelById(id);
+            ZYHISModel.ZYOA.WorkPlan.WorkPlanAcceptPersonModel workPlanManageModel = workPlanManageBLL.GetModelById(id);
             workPlanManageModel.AccpetPersonOpinion = AcceptOptions;
             
             if (flag_save_submit == "submit")

@@ -149,8 +149,7 @@ namespace IXLETIX.WorkPlan
             ZYXmlAjaxSend xmlEvents = new ZYXmlAjaxSend();
             string id = xmlGet.GetTextValue("id");
             IWorkPlanTypeBLL bll = new WorkPlanTypeBLL(hisDataObj);
-            WorkPlanTypeModel model = new WorkPlanTypeModel(); 
-            model = bll.GetModelById(id);                  
+            WorkPlanTypeModel model = bll.GetModelById(id);                  
             if (model != null)
             {
                 xmlEvents.AddTextParam("PlanSummaryName", model.PlanSummaryName);

@@ -89,8 +89,8 @@ namespace IXLETIX.WorkPlan
          /// <returns></returns>
          public bool DeleteRecord(string id)
          {
-             ZYHISDAL.ZYOA.WorkPlan.IWorkPlanDAL personArchivesSV = base.GetDALInstance<ZYHISDAL.ZYOA.WorkPlan.IWorkPlanDAL>(this.Transfer);
-             return personArchivesSV.Del(id);
+             ZYHISDAL.ZYOA.WorkPlan.IWorkPlanDAL workPlanSV = base.GetDALInstance<ZYHISDAL.ZYOA.WorkPlan.IWorkPlanDAL>(this.Transfer);
+             return workPlanSV.Del(id);
          }
 
          /// <summary>
