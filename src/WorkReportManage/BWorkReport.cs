@@ -57,12 +57,9 @@ namespace IXLETIX.WorkReportManage
             ZYXmlAjaxSend xmlEvents = new ZYXmlAjaxSend();
             string beginTime = xmlGet.GetTextValue("BeginTime");
             string endTime = xmlGet.GetTextValue("EndTime");
-            string reportTitle = "";
-            reportTitle = xmlGet.GetTextValue("ReportTitle");
-            string writeReportPerson = "";
-            writeReportPerson = xmlGet.GetTextValue("WriteReportPerson");
-            string reportFlag = "";
-            reportFlag = xmlGet.GetTextValue("ReportFlag");        
+            string reportTitle = xmlGet.GetTextValue("ReportTitle");
+            string writeReportPerson = xmlGet.GetTextValue("WriteReportPerson");
+            string reportFlag = xmlGet.GetTextValue("ReportFlag");        
             int pageSize = Convert.ToInt32(xmlGet.GetTextValue("PageSize")); //行数
             int pageIndex = Convert.ToInt32(xmlGet.GetTextValue("PageIndex"));//页数
             StringBuilder strDefaultWhere = new StringBuilder();
@@ -127,8 +124,7 @@ namespace IXLETIX.WorkReportManage
             IWorkReportBLL bll = new WorkReportBLL(hisDataObj);
             ZYHISBLLComm.AbstractReSubWeb page = new ZYHISBLLComm.AbstractReSubWeb();
             BWorkReportLead view = new BWorkReportLead(page);
-            WorkReportModel model=new WorkReportModel();
-            model = bll.GetModelById(id);              
+            WorkReportModel model = bll.GetModelById(id);              
             if (model!=null)
             {
                 xmlEvents.AddTextParam("ReportTitle", model.ReportTitle);                        
@@ -148,8 +144,7 @@ namespace IXLETIX.WorkReportManage
         {
             ZYXmlAjaxGet xmlGet = new ZYXmlAjaxGet(request);
             ZYXmlAjaxSend xmlEvents = new ZYXmlAjaxSend();
-            string userSysIds="";
-            userSysIds=xmlGet.GetTextValue("userSysIds");
+            string userSysIds = xmlGet.GetTextValue("userSysIds");
             ITransfer transfer = new Transfer();
 
             IWorkReportBLL bll = new WorkReportBLL(transfer,hisDataObj);
@@ -176,8 +171,6 @@ namespace IXLETIX.WorkReportManage
                 userId = systemUser.UserId;
                 userName = systemUser.UserName;
             }
-            model.DeptName = deptName;
-            model.DeptId = deptId;
             model.UserId = userId;
             model.WriteReportPerson = systemUser.UserName;
             model.UserGYMSysId = hisDataObj.UserGYMSysId;
@@ -187,10 +180,9 @@ namespace IXLETIX.WorkReportManage
                 //添加work_report_msg表
                 if (!bll.AddNewRecord(model))
                 {
-                    throw (new Exception("work_report_msg添加失败"));
+                    throw new Exception("work_report_msg添加失败");
                 }
-                string id="0";
-                id = bll.GetMaxId();
+                string id = bll.GetMaxId();
                 string names = xmlGet.GetTextValue("ReportObjectName");
                 string[] strNames = names.Split(',');
                 string[] strSysIds = userSysIds.Split(',');
@@ -203,11 +195,11 @@ namespace IXLETIX.WorkReportManage
                     lmodel.WorkReportMsgId =Convert.ToInt32(id);
                     lmodel.AcceptStatus = "0";
                     lmodel.UserGYMSysId = strSysIds[k];                    
-                    lmodel.UserId = ((ZYHISModel.User)systemUserBL.GetSystemUserById(strSysIds[k])).UserId;
+                    lmodel.UserId = systemUserBL.GetSystemUserById(strSysIds[k]).UserId;
                     lmodel.HospitalId = hisDataObj.HospitalId;
                     if (!leadbll.AddNewRecord(lmodel))
                     {
-                        throw (new Exception("work_report_accept_person添加失败"));
+                        throw new Exception("work_report_accept_person添加失败");
                     }
                     k++;
                 }
@@ -236,8 +228,7 @@ namespace IXLETIX.WorkReportManage
             string reportFlag = xmlGet.GetTextValue("ReportFlag");
             ZYXmlAjaxSend xmlEvents = new ZYXmlAjaxSend();
             IWorkReportBLL bll = new WorkReportBLL(hisDataObj);
-            WorkReportModel model = new WorkReportModel();
-            model = bll.GetModelById(id);
+            WorkReportModel model = bll.GetModelById(id);
             string reportDate = model.ReportDate;
             model.InitByXML(xmlGet.XmlDoc);
             model.ReportDate = reportDate;
@@ -259,8 +250,6 @@ namespace IXLETIX.WorkReportManage
             {
                 userId = systemUser.UserId;
             }
-            model.DeptName = deptName;
-            model.DeptId = deptId;
             model.UserId = userId;
             model.UserGYMSysId = hisDataObj.UserGYMSysId;
             model.HospitalId = hisDataObj.HospitalId;
@@ -273,22 +262,20 @@ namespace IXLETIX.WorkReportManage
                 //删除work_report_accept_person表
                 if (!leadbll.DeleteRecord(bll.GetReportOjectIds(id)))
                 {
-                    throw (new Exception("work_report_accept_person删除失败"));
+                    throw new Exception("work_report_accept_person删除失败");
                 }
 
                 if (!bll.DeleteRecord(id))
                 {
-                    throw (new Exception("work_report_msg删除失败"));
+                    throw new Exception("work_report_msg删除失败");
                 }             
-                string userSysIds = "";              
-                userSysIds=xmlGet.GetTextValue("userSysIds");
+                string userSysIds = xmlGet.GetTextValue("userSysIds");
                 //添加work_report_msg表
                 if (!bll.AddNewRecord(model))
                 {
-                    throw (new Exception("work_report_msg添加失败"));
+                    throw new Exception("work_report_msg添加失败");
                 }
-                string infoId = "0";
-                infoId = bll.GetMaxId();
+                string infoId = bll.GetMaxId();
                 string names = xmlGet.GetTextValue("ReportObjectName");
                 string[] strNames = names.Split(',');
                 string[] strSysIds = userSysIds.Split(',');
@@ -301,11 +288,11 @@ namespace IXLETIX.WorkReportManage
                     lmodel.WorkReportMsgId = Convert.ToInt32(infoId);
                     lmodel.AcceptStatus = "0";
                     lmodel.UserGYMSysId = strSysIds[k];
-                    lmodel.UserId = ((ZYHISModel.User)systemUserBL.GetSystemUserById(strSysIds[k])).UserId;
+                    lmodel.UserId = systemUserBL.GetSystemUserById(strSysIds[k]).UserId;
                     lmodel.HospitalId = hisDataObj.HospitalId;
                     if (!leadbll.AddNewRecord(lmodel))
                     {
-                        throw (new Exception("work_report_accept_person添加失败"));
+                        throw new Exception("work_report_accept_person添加失败");
                     }
                     k++;
                 }
@@ -341,7 +328,7 @@ namespace IXLETIX.WorkReportManage
                 //删除work_report_msg表
                 if (!bll.DeleteRecord(id))
                 {
-                    throw (new Exception("work_report_msg删除失败"));
+                    throw new Exception("work_report_msg删除失败");
                 }
                 //删除work_report_accept_person表
                 string[] strIds = id.Split(',');
@@ -349,7 +336,7 @@ namespace IXLETIX.WorkReportManage
                 {
                     if (!leadbll.DeleteRecord(bll.GetReportOjectIds(str)))
                     {
-                        throw (new Exception("work_report_accept_person删除失败"));
+                        throw new Exception("work_report_accept_person删除失败");
                     }
                 }
                
@@ -402,14 +389,14 @@ namespace IXLETIX.WorkReportManage
         private string GetReportOjbectUserSysIds(string id)
         {
             IWorkReportBLL bll = new WorkReportBLL(hisDataObj);
-            IWorkReportLeadBLL bll2 = new WorkReportLeadBLL(hisDataObj);
+            IWorkReportLeadBLL leadbll = new WorkReportLeadBLL(hisDataObj);
             string strSubId = bll.GetReportOjectIds(id);
             string strWhere = string.Format("id in ({0})", strSubId);
-            DataSet dataTable = bll2.GetQueryData(strWhere, 10000, 1);
+            DataSet ds = leadbll.GetQueryData(strWhere, 10000, 1);
             StringBuilder sbUserIds = new StringBuilder();
-            if (dataTable != null && dataTable.Tables[0].Rows.Count > 0)
+            if (ds != null && ds.Tables[0].Rows.Count > 0)
             {
-                foreach (DataRow row in dataTable.Tables[0].Rows)
+                foreach (DataRow row in ds.Tables[0].Rows)
                 {
                     sbUserIds.Append(row["user_sys_id"].ToString() +","); 
                 }

@@ -97,8 +97,7 @@ namespace IXLETIX.WorkReportManage
             string WriteReportPerson = SqlText(ajax.GetTextValue("WriteReportPerson"));
             string ReportTitle = SqlText(ajax.GetTextValue("ReportTitle"));
             string DeptName = SqlText(ajax.GetTextValue("DeptName"));
-            string AcceptStatus = "";
-            AcceptStatus = SqlText(ajax.GetTextValue("AcceptStatus"));
+            string AcceptStatus = SqlText(ajax.GetTextValue("AcceptStatus"));
             int pageSize = Convert.ToInt32(ajax.GetTextValue("PageSize"));
             int pageIndex = Convert.ToInt32(ajax.GetTextValue("PageIndex"));
             StringBuilder strWhere = new StringBuilder();
@@ -124,19 +123,19 @@ namespace IXLETIX.WorkReportManage
             }
             if (WriteReportPerson != "")
             {
-                strWhere.Append(" And write_report_person like '%" + WriteReportPerson.Trim().ToString() + "%'");
+                strWhere.Append(" And write_report_person like '%" + WriteReportPerson.Trim() + "%'");
             }
             if (ReportTitle != "")
             {
-                strWhere.Append(" And report_title like '%" + ReportTitle.Trim().ToString() + "%'");
+                strWhere.Append(" And report_title like '%" + ReportTitle.Trim() + "%'");
             }
             if (DeptName != "")
             {
-                strWhere.Append(" And dept_name like '%" + DeptName.Trim().ToString() + "%'");
+                strWhere.Append(" And dept_name like '%" + DeptName.Trim() + "%'");
             }
             if (AcceptStatus != "")
             {
-                strWhere.Append(" And accept_status='" + AcceptStatus.Trim().ToString() + "'");
+                strWhere.Append(" And accept_status='" + AcceptStatus.Trim() + "'");
             }
             IWorkReportLeadBLL bll = new WorkReportLeadBLL(hisDataObj);
             int recordCount =bll.GetQueryDataCounts(strWhere.ToString());
@@ -183,17 +182,15 @@ namespace IXLETIX.WorkReportManage
             string id = ajax.GetTextValue("id");
             string id1 =ajax.GetTextValue("id1");
             IWorkReportBLL workReportBLL = new WorkReportBLL(hisDataObj);
-            WorkReportModel model1 = new WorkReportModel();
-            model1 = workReportBLL.GetModelById(id1);
+            WorkReportModel reportModel = workReportBLL.GetModelById(id1);
             IWorkReportLeadBLL workReportLeadBLL =new WorkReportLeadBLL(hisDataObj);
-            WorkReportLeadModel model =new WorkReportLeadModel();
-            model = workReportLeadBLL.GetModelById(id);
-            if (model1 != null)
+            WorkReportLeadModel model = workReportLeadBLL.GetModelById(id);
+            if (reportModel != null)
             {
-                send.AddTextParam("ReportTitle", model1.ReportTitle);
-                send.AddTextParam("WriteReportPerson", model1.WriteReportPerson);
-                send.AddTextParam("ReportDate", model1.ReportDate);
-                send.AddTextParam("ReportContent", model1.ReportContent);
+                send.AddTextParam("ReportTitle", reportModel.ReportTitle);
+                send.AddTextParam("WriteReportPerson", reportModel.WriteReportPerson);
+                send.AddTextParam("ReportDate", reportModel.ReportDate);
+                send.AddTextParam("ReportContent", reportModel.ReportContent);
                 send.AddTextParam("ReportObjectName", GetNames(id1));
                 send.AddTextParam("ReportObjectOpinion", GetOpnions(id1));
                 send.AddTextParam("myOption", GetMyOption(id1));
@@ -227,7 +224,7 @@ namespace IXLETIX.WorkReportManage
             string name = "";
             foreach (System.Data.DataRow row in dt.Rows)
             {
-                name = ((ZYHISModel.User)userBL.GetSystemUserById(row[0].ToString())).UserCode;//用户名
+                name = userBL.GetSystemUserById(row[0].ToString()).UserCode;//用户名
                 stb.Append(row[1] + "【" + name + "】:" + row[2]+"\r\n");//fromReport,time,opinion
             }
             return stb.ToString();
@@ -247,7 +244,7 @@ namespace IXLETIX.WorkReportManage
             string name = "";
             foreach (System.Data.DataRow row in dt.Rows)
             {
-                name = ((ZYHISModel.User)userBL.GetSystemUserById(row[0].ToString())).UserCode;//用户名
+                name = userBL.GetSystemUserById(row[0].ToString()).UserCode;//用户名
                 stb.Append(row[1] + "【" + name + "】，");
             }
             if (stb.Length == 0) return "";
@@ -288,8 +285,7 @@ namespace IXLETIX.WorkReportManage
             string flag_save_submit = ajax.GetTextValue("flag_save_submit");
             ZYXmlAjaxSend send = new ZYXmlAjaxSend();
             IWorkReportLeadBLL workReportLeadBLL = new WorkReportLeadBLL(hisDataObj);
-            WorkReportLeadModel model =new WorkReportLeadModel();
-            model = workReportLeadBLL.GetModelById(id);
+            WorkReportLeadModel model = workReportLeadBLL.GetModelById(id);
             model.ReportObjectOpinion = aopinion;
             model.ProcessDate = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
             if (flag_save_submit== "submit")
