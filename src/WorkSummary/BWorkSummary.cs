@@ -38,8 +38,8 @@ namespace IXLETIX.WorkSummary
         {
             try
             {
-                request = ((System.Web.UI.Page)page).Request;
-                response = ((System.Web.UI.Page)page).Response;
+                request = page.Request;
+                response = page.Response;
                 this.page = page;
 
                 //*************************解析xml文件进入不同的方法*********************
@@ -82,10 +82,8 @@ namespace IXLETIX.WorkSummary
 
             string beginTime = msg.GetTextValue("BeginTime");//开始时间
             string endTime = msg.GetTextValue("EndTime"); //结束时间
-            string summaryTitle = "";  //汇报标题
-            summaryTitle = msg.GetTextValue("SummaryTitle");
-            string summaryTypeName = "";  //类型名称
-            summaryTypeName = msg.GetTextValue("PlanTypeName");
+            string summaryTitle = msg.GetTextValue("SummaryTitle");  //汇报标题
+            string summaryTypeName = msg.GetTextValue("PlanTypeName");  //类型名称
             int pageSize = Convert.ToInt32(msg.GetTextValue("PageSize"));//每页记录数
             int pageIndex = Convert.ToInt32(msg.GetTextValue("PageIndex")); //当前页数
             //创建用于存储where条件的StringBuilder
@@ -147,8 +145,7 @@ namespace IXLETIX.WorkSummary
             ZYXmlAjaxSend sendMsg = new ZYXmlAjaxSend();
             string id = msg.GetTextValue("id");
             IWorkSummaryBLL workSummaryBLL = new WorkSummaryBLL(hisDataObj);
-            WorkSummaryModel workSummaryModel = new WorkSummaryModel();
-            workSummaryModel = workSummaryBLL.GetModelById(id);
+            WorkSummaryModel workSummaryModel = workSummaryBLL.GetModelById(id);
 
             BWorkSummaryManage bWorkSummaryManage = new BWorkSummaryManage(page);
 
@@ -172,20 +169,14 @@ namespace IXLETIX.WorkSummary
         {
             ZYXmlAjaxGet msg = new ZYXmlAjaxGet(request);
             ZYXmlAjaxSend sendMsg = new ZYXmlAjaxSend();
-            //步骤是
-            //1、先获取汇报对象的系统ID字符串
-            string userSysIds = "";
-            userSysIds = msg.GetTextValue("userSysIds");
+            string userSysIds = msg.GetTextValue("userSysIds");
 
-            //2、初始化Transfer
             ITransfer transfer = new Transfer();
 
-            //3、初始化两个BLL层接口
             IWorkSummaryBLL workSummaryBLL = new WorkSummaryBLL(transfer, hisDataObj);
             IWorkSummaryManageBLL workSummaryManageBLL = new WorkSummaryManageBLL(transfer, hisDataObj);
 
             
-            //4、根据前台传来的XML数据初始化一个实体类
             WorkSummaryModel workSummaryModel = new WorkSummaryModel();
             workSummaryModel.InitByXML(msg.XmlDoc);
 
@@ -212,25 +203,18 @@ namespace IXLETIX.WorkSummary
                 userName = user.UserName;
             }
 
-            workSummaryModel.DeptName = deptName;
-            workSummaryModel.DeptId = deptId;
             workSummaryModel.SummaryPerson = userName;
             workSummaryModel.UserId = userId;
             workSummaryModel.UserGYMSysId = hisDataObj.UserGYMSysId;
             workSummaryModel.HospitalId = hisDataObj.HospitalId;
 
-            //6、开始事务
-            //7、向work_summary_accept_person插入数据
             try
             {
-                //7、向work_summary_msg插入数据
-                //7.1、先获取WorkSummaryMsgId
                 string maxId = "0";
                 if (!workSummaryBLL.AddNewRecord(workSummaryModel))
                 {
                     throw new Exception("工作总结添加失败");
                 }
-                //7.2、然后向work_summary_accept_person插入数据
                 maxId = workSummaryBLL.GetMaxId();
 
                
@@ -246,7 +230,7 @@ namespace IXLETIX.WorkSummary
                     workSummaryManageModel.WorkSummaryMsgId = Convert.ToInt32(maxId);
                     workSummaryManageModel.AcceptStatus = "0";
                     workSummaryManageModel.UserGYMSysId = userSysId[count];
-                    workSummaryManageModel.UserId = ((User)userBll.GetSystemUserById(userSysId[count])).UserId;
+                    workSummaryManageModel.UserId = userBll.GetSystemUserById(userSysId[count]).UserId;
                     workSummaryManageModel.HospitalId = hisDataObj.HospitalId;
                     if (!workSummaryManageBLL.AddNewRecord(workSummaryManageModel))
                     {
@@ -275,20 +259,14 @@ namespace IXLETIX.WorkSummary
         public void UpdateRecord()
         {
 
-            //步骤是
-            //1、首先初始化BLL层
             
-            //2、获取前台传来的XML数据
 
-            //3、根据id获取workSummaryModel的一个Model，目的是获取workSummaryModel的max_id
             ZYXmlAjaxGet msg = new ZYXmlAjaxGet(request);
             string id = msg.GetTextValue("id");
             ZYXmlAjaxSend sendMsg = new ZYXmlAjaxSend();
             IWorkSummaryBLL workSummaryBLL = new WorkSummaryBLL(hisDataObj);
-            WorkSummaryModel workSummaryModel = new WorkSummaryModel();
-            workSummaryModel = workSummaryBLL.GetModelById(id);
+            WorkSummaryModel workSummaryModel = workSummaryBLL.GetModelById(id);
 
-            //4、根据前台传来的XML数据初始化一个实体类
             workSummaryModel.InitByXML(msg.XmlDoc);
 
             IDepartmentBL departmentBL = new DepartmentBL(this.hisDataObj);
@@ -312,8 +290,6 @@ namespace IXLETIX.WorkSummary
                 userId = user.UserId;
             }
 
-            workSummaryModel.DeptName = deptName;
-            workSummaryModel.DeptId = deptId;
             workSummaryModel.UserId = userId;
             workSummaryModel.UserGYMSysId = hisDataObj.UserGYMSysId;
            
@@ -321,29 +297,23 @@ namespace IXLETIX.WorkSummary
             ITransfer transfer = new Transfer();
             try
             {
-                IWorkSummaryManageBLL workSummaryManagBLL = new WorkSummaryManageBLL(transfer, hisDataObj);
+                IWorkSummaryManageBLL workSummaryManageBLL = new WorkSummaryManageBLL(transfer, hisDataObj);
                 workSummaryBLL = new WorkSummaryBLL(transfer, hisDataObj);
 
-                //1、现在要删除work_summary_accept_person里的数据
-                if (!workSummaryManagBLL.DeleteRecord(workSummaryBLL.GetReportOjectIds(id)))
+                if (!workSummaryManageBLL.DeleteRecord(workSummaryBLL.GetReportOjectIds(id)))
                 {
                     throw new Exception("work_summary_accept_person删除失败");
                 }
 
-                //2、接着要删除work_summary_msg的数据
                 if (!workSummaryBLL.DeleteRecord(id))
                 {
                     throw new Exception("work_summary_msg 删除失败");
                 }
 
-                //3、下来执行添加
-                //3.1、添加主表数据
 
-                //3.2、添加汇报对象数据
 
                 //获汇报对象的系统ID字符串
-                string userSysIds = "";
-                userSysIds = msg.GetTextValue("userSysIds");
+                string userSysIds = msg.GetTextValue("userSysIds");
 
 
                 if (!workSummaryBLL.AddNewRecord(workSummaryModel))
@@ -353,9 +323,7 @@ namespace IXLETIX.WorkSummary
                 else
                 {
 
-                    //3.2.2添加汇报对象数据
-                    string maxId = "0";
-                    maxId = workSummaryBLL.GetMaxId();
+                    string maxId = workSummaryBLL.GetMaxId();
 
                     string str = msg.GetTextValue("AcceptPersons");
                     string[] personIds = str.Split(',');
@@ -370,12 +338,11 @@ namespace IXLETIX.WorkSummary
                         workSummaryManageModel.AcceptPersonOpinion = "";
                         workSummaryManageModel.AcceptDate = "";
                         workSummaryManageModel.WorkSummaryMsgId = Convert.ToInt32(maxId);
-                        workSummaryManageModel.AcceptStatus = "0";
                         workSummaryManageModel.UserGYMSysId = userSysId[count];
-                        workSummaryManageModel.UserId = ((User)userBll.GetSystemUserById(userSysId[count])).UserId;
+                        workSummaryManageModel.UserId = userBll.GetSystemUserById(userSysId[count]).UserId;
                         workSummaryManageModel.HospitalId = hisDataObj.HospitalId;
 
-                        if (!workSummaryManagBLL.AddNewRecord(workSummaryManageModel))
+                        if (!workSummaryManageBLL.AddNewRecord(workSummaryManageModel))
                         {
                             throw new Exception("work_summary_accept_person添加失败");
                         }
@@ -413,7 +380,7 @@ namespace IXLETIX.WorkSummary
             ITransfer transfer = new Transfer();
 
             IWorkSummaryBLL workSummaryBLL = new WorkSummaryBLL(transfer, hisDataObj);
-            IWorkSummaryManageBLL workSummaryManagBLL = new WorkSummaryManageBLL(transfer, hisDataObj);
+            IWorkSummaryManageBLL workSummaryManageBLL = new WorkSummaryManageBLL(transfer, hisDataObj);
 
             try
             {
@@ -425,7 +392,7 @@ namespace IXLETIX.WorkSummary
                 string[] idList = ids.Split(',');
                 foreach (string id in idList)
                 {
-                    if (!workSummaryManagBLL.DeleteRecord(workSummaryBLL.GetReportOjectIds(id)))
+                    if (!workSummaryManageBLL.DeleteRecord(workSummaryBLL.GetReportOjectIds(id)))
                     {
                         throw new Exception("work_summary_accept_person删除失败");
                     }

@@ -63,16 +63,11 @@ namespace IXLETIX.WorkSummary
             ZYXmlAjaxSend ajaxSend = new ZYXmlAjaxSend();
             string btime = ajaxGet.GetTextValue("BeginTime");
             string etime = ajaxGet.GetTextValue("EndTime");
-            string plantypeid = "";
+            string plantypeid = ajaxGet.GetTextValue("PlanTypeName");
 
-            plantypeid = ajaxGet.GetTextValue("PlanTypeName");
+            string planwriter = ajaxGet.GetTextValue("PlanWriter");
 
-            string planwriter = "";
-
-            planwriter = ajaxGet.GetTextValue("PlanWriter");
-
-            string deptName = "";
-            deptName = ajaxGet.GetTextValue("DeptName");
+            string deptName = ajaxGet.GetTextValue("DeptName");
             int PageSize = Convert.ToInt32(ajaxGet.GetTextValue("PageSize"));
             int PageIndex = Convert.ToInt32(ajaxGet.GetTextValue("PageIndex"));
 
@@ -110,9 +105,9 @@ namespace IXLETIX.WorkSummary
             }
 
 
-            IWorkSummaryManageBLL b = new WorkSummaryManageBLL(hisDataObj);
-            int recordCount = b.GetQueryDataCounts(strWhere.ToString());
-            DataSet DataResult = b.GetQueryData(strWhere.ToString(), PageSize, PageIndex);
+            IWorkSummaryManageBLL bll = new WorkSummaryManageBLL(hisDataObj);
+            int recordCount = bll.GetQueryDataCounts(strWhere.ToString());
+            DataSet DataResult = bll.GetQueryData(strWhere.ToString(), PageSize, PageIndex);
             if (DataResult == null || DataResult.Tables[0].Rows.Count == 0)
             {
                 ajaxSend.AddTextParam("recordCounts", "0");
@@ -165,10 +160,8 @@ namespace IXLETIX.WorkSummary
 
             string id1 = ajaxGet.GetTextValue("id1");//工作总结信息主键
 
-            IWorkSummaryBLL b = new WorkSummaryBLL(hisDataObj);
-            WorkSummaryModel model = new WorkSummaryModel();
-
-            model = b.GetModelById(id1);
+            IWorkSummaryBLL summaryBll = new WorkSummaryBLL(hisDataObj);
+            WorkSummaryModel model = summaryBll.GetModelById(id1);
 
             if (model != null)
             {
@@ -215,7 +208,7 @@ namespace IXLETIX.WorkSummary
             string username = "";
             foreach (DataRow row in opinions.Rows)
             {
-                username = ((User)userbll.GetSystemUserById(row[0].ToString())).UserCode;//用户名
+                username = userbll.GetSystemUserById(row[0].ToString()).UserCode;//用户名
 
                 sb.Append(row[1] + "【" + username + "】:" + row[2] + "\r\n");
             }
@@ -235,7 +228,7 @@ namespace IXLETIX.WorkSummary
             string username = "";
             foreach (DataRow row in names.Rows)
             {
-                username = ((User)userbll.GetSystemUserById(row[0].ToString())).UserCode;//用户名
+                username = userbll.GetSystemUserById(row[0].ToString()).UserCode;//用户名
 
                 sb.Append(row[1] + "【" + username + "】，");
             }
@@ -290,8 +283,7 @@ namespace IXLETIX.WorkSummary
             string flagSaveSubmit = ajaxGet.GetTextValue("flag_save_submit");
             ZYXmlAjaxSend ajaxSend = new ZYXmlAjaxSend();
             IWorkSummaryManageBLL bll = new WorkSummaryManageBLL(hisDataObj);
-            WorkSummaryManageModel Model = new WorkSummaryManageModel();
-            Model = bll.GetModelById(id);
+            WorkSummaryManageModel Model = bll.GetModelById(id);
             Model.AcceptPersonOpinion = AcceptOptions;
 
             if (flagSaveSubmit == "submit")
