@@ -298,7 +298,7 @@ namespace IXLETIX
                     pmm.ExpectTime = pmm.SendTime;
                     pmm.CreateTime = pmm.SendTime;
                     if (!pmb.Add(pmm))
-                        throw (new Exception("短信发送失败！"));
+                        throw new Exception("短信发送失败！");
                 }
                 // No row is written until ExecuteAll. Any failed Add throws and rolls back the
                 // whole batch.
@@ -328,10 +328,10 @@ namespace IXLETIX
                 string ids = zxa.GetTextValue("ids");
                 string StrWhere = " USER_ID IN (" + SqlIds(ids) + ")";
                 if (!pub.Del(StrWhere))
-                    throw (new Exception("删除失败！"));
+                    throw new Exception("删除失败！");
                 // The same USER_ID filter is reused on the membership table.
                 if (!pgu.Del(StrWhere))
-                    throw (new Exception("删除失败！"));
+                    throw new Exception("删除失败！");
                 tran.ExecuteAll();
             }
             catch (Exception ex)
@@ -541,7 +541,7 @@ namespace IXLETIX
                 // Deleting first makes the save idempotent. An empty userids leaves the group with
                 // no members.
                 if (!pgu.Del(" PHONE_GROUP_ID = " + pgum.PhoneGroupId))
-                    throw (new Exception("保存失败！"));
+                    throw new Exception("保存失败！");
                 // Without this empty check, Split would give [""] and Convert.ToInt32 would throw.
                 if (!string.IsNullOrEmpty(zxa.GetTextValue("userids")))
                 {
@@ -552,7 +552,7 @@ namespace IXLETIX
                         // ids in the list insert duplicate rows.
                         pgum.UserId = Convert.ToInt32(sNumber);
                         if (!pgu.Add(pgum))
-                            throw (new Exception("保存失败！"));
+                            throw new Exception("保存失败！");
                     }
                 }
                 tran.ExecuteAll();
@@ -639,7 +639,7 @@ namespace IXLETIX
                 else
                     saved = pgb.Update(pgm);
                 if (!saved)
-                    throw (new Exception("保存失败！"));
+                    throw new Exception("保存失败！");
             }
             catch (Exception ex)
             {
@@ -664,9 +664,9 @@ namespace IXLETIX
                 // same set.
                 string ids = SqlIds(zxa.GetTextValue("ids"));
                 if (!pgu.ToCancel("ID IN (" + ids + ")"))
-                    throw (new Exception("删除失败！"));
+                    throw new Exception("删除失败！");
                 if (!pgu.Del(" PHONE_GROUP_ID IN (" + ids + ")"))
-                    throw (new Exception("删除失败！"));
+                    throw new Exception("删除失败！");
                 tran.ExecuteAll();
             }
             catch (Exception ex)
@@ -692,7 +692,7 @@ namespace IXLETIX
                 string id = zxa.GetTextValue("id");
                 pgm = pgb.GetModelById(id);
                 if (pgm == null)
-                    throw (new Exception("获取群组信息失败！"));
+                    throw new Exception("获取群组信息失败！");
                 zas.AddTextParam("GroupName", pgm.GroupName);
                 zas.AddTextParam("FlagInvalid", pgm.FlagInvalid);
             }
@@ -752,7 +752,7 @@ namespace IXLETIX
         {
             // Anything else, such as "1;2" or "a", throws "参数错误！" before it reaches the SQL.
             if (!string.IsNullOrEmpty(value) && !Regex.IsMatch(value, @"^\s*-?\d+(\s*,\s*-?\d+)*\s*$"))
-                throw (new Exception("参数错误！"));
+                throw new Exception("参数错误！");
             return value;
         }
     }
