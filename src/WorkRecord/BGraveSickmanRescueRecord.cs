@@ -15,9 +15,7 @@ using System.Web;
 namespace IXLETIX.WorkRecord
 {
     /// <summary>
-    /// <Summary>
     /// 濒危病人抢救记录主调度模块
-    /// </Summary>
     /// </summary>
     public class BGraveSickmanRescueRecord:AbstractBound
     {
@@ -39,8 +37,8 @@ namespace IXLETIX.WorkRecord
         {
             try
             {
-                request = ((System.Web.UI.Page)page).Request;
-                response = ((System.Web.UI.Page)page).Response;
+                request = page.Request;
+                response = page.Response;
 
                 //*************************解析xml文件进入不同的方法*********************
                 switch (request.Params["para"].ToString())
@@ -164,8 +162,7 @@ namespace IXLETIX.WorkRecord
             ZYXmlAjaxSend sendMsg = new ZYXmlAjaxSend();
             string id = msg.GetTextValue("id");
             IGraveSickmanRescueRecordBLL graveSickmanRescueRecordBLL = new GraveSickmanRescueRecordBLL(hisDataObj);
-            GraveSickmanRescueRecordModel graveSickmanRescueRecordModel = new GraveSickmanRescueRecordModel();
-            graveSickmanRescueRecordModel = graveSickmanRescueRecordBLL.GetModelById(id);
+            GraveSickmanRescueRecordModel graveSickmanRescueRecordModel = graveSickmanRescueRecordBLL.GetModelById(id);
             if (graveSickmanRescueRecordModel != null)
             {
                 sendMsg.AddTextParam("name", graveSickmanRescueRecordModel.PatientName);
@@ -214,8 +211,7 @@ namespace IXLETIX.WorkRecord
             graveSickmanRescueRecordModel.HospitalId = hisDataObj.HospitalId;
 
             //获取参加成员ID字符串
-            string userIds = "";
-            userIds = msg.GetTextValue("userSysIds");
+            string userIds = msg.GetTextValue("userSysIds");
             graveSickmanRescueRecordModel.JoinPersonId = userIds;
 
             if (graveSickmanRescueRecordBll.AddNewRecord(graveSickmanRescueRecordModel))
@@ -245,8 +241,7 @@ namespace IXLETIX.WorkRecord
             ZYXmlAjaxSend sendMsg = new ZYXmlAjaxSend();
             IGraveSickmanRescueRecordBLL graveSickmanRescueRecordBLL = new GraveSickmanRescueRecordBLL(hisDataObj);
 
-            GraveSickmanRescueRecordModel graveSickmanRescueRecordModel = new GraveSickmanRescueRecordModel();
-            graveSickmanRescueRecordModel = graveSickmanRescueRecordBLL.GetModelById(id);
+            GraveSickmanRescueRecordModel graveSickmanRescueRecordModel = graveSickmanRescueRecordBLL.GetModelById(id);
             string write_date = graveSickmanRescueRecordModel.WriteDate;
             graveSickmanRescueRecordModel.InitByXML(msg.XmlDoc);
             graveSickmanRescueRecordModel.WriteDate = write_date;
@@ -264,8 +259,7 @@ namespace IXLETIX.WorkRecord
             graveSickmanRescueRecordModel.DeptId = deptId;
 
             //参加成员ID字符串
-            string userIds = "";
-            userIds = msg.GetTextValue("userSysIds");
+            string userIds = msg.GetTextValue("userSysIds");
             graveSickmanRescueRecordModel.JoinPersonId = userIds;
 
             if (graveSickmanRescueRecordBLL.UpdateRecord(graveSickmanRescueRecordModel))
@@ -318,8 +312,7 @@ namespace IXLETIX.WorkRecord
         {
             ZYXmlAjaxGet msg = new ZYXmlAjaxGet(request);
             ZYXmlAjaxSend sendMsg = new ZYXmlAjaxSend();
-            string zyh = "";
-            zyh = msg.GetTextValue("zyh");
+            string zyh = msg.GetTextValue("zyh");
 
             IGraveSickmanRescueRecordBLL graveSickmanRescueRecordBLL = new GraveSickmanRescueRecordBLL(hisDataObj);
             DataSet ds = graveSickmanRescueRecordBLL.GetPatientInfoById(zyh);

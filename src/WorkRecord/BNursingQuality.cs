@@ -65,7 +65,7 @@ namespace IXLETIX.WorkRecord
         {
 
             ZYXmlAjaxGet xmlGet = new ZYXmlAjaxGet(request);
-            ZYXmlAjaxSend getSend = new ZYXmlAjaxSend();
+            ZYXmlAjaxSend xmlSend = new ZYXmlAjaxSend();
 
             string beginTime = xmlGet.GetTextValue("BeginTime");
             string endTime = xmlGet.GetTextValue("EndTime");
@@ -101,14 +101,14 @@ namespace IXLETIX.WorkRecord
             DataSet ds = nursingQualityBLL.GetQueryData(sb.ToString(), pageSize, pageIndex);
             if (ds == null || ds.Tables[0].Rows.Count == 0)
             {
-                getSend.AddTextParam("recordCounts", "0");
-                getSend.Send(response);
+                xmlSend.AddTextParam("recordCounts", "0");
+                xmlSend.Send(response);
             }
             else
             {
-                getSend.AddTextParam("RecordCount", recordCount.ToString());
-                getSend.AddCollectParam("NursingQualityList", ds.Tables[0]);
-                getSend.Send(response);
+                xmlSend.AddTextParam("RecordCount", recordCount.ToString());
+                xmlSend.AddCollectParam("NursingQualityList", ds.Tables[0]);
+                xmlSend.Send(response);
             }
         }
 
@@ -120,8 +120,7 @@ namespace IXLETIX.WorkRecord
 
             string id = xmlGet.GetTextValue("id");
             INursingQualityBLL nursingQualityBLL = new NursingQualityBLL(hisDataObj);
-            NursingQualityModel nursingQualityModel = new NursingQualityModel();
-            nursingQualityModel = nursingQualityBLL.GetModelById(id);
+            NursingQualityModel nursingQualityModel = nursingQualityBLL.GetModelById(id);
             if (nursingQualityModel != null)
             {
                 xmlSend.AddTextParam("CheckMonth", nursingQualityModel.CheckMonth);
@@ -161,8 +160,7 @@ namespace IXLETIX.WorkRecord
             nursingQualityModel.DeptName = deptName;
             nursingQualityModel.DeptId = deptId;
             nursingQualityModel.HospitalId = hisDataObj.HospitalId;
-            string userSysIds = "";
-            userSysIds = xmlGet.GetTextValue("userSysIds");
+            string userSysIds = xmlGet.GetTextValue("userSysIds");
             nursingQualityModel.JoinPersonId = userSysIds;
            
             if (nursingQualityBLL.AddNewRecord(nursingQualityModel))
@@ -185,8 +183,7 @@ namespace IXLETIX.WorkRecord
             string id = xmlGet.GetTextValue("id");
             ZYXmlAjaxSend xmlSend = new ZYXmlAjaxSend();
             INursingQualityBLL nursingQualityBLL = new NursingQualityBLL(hisDataObj);
-            NursingQualityModel nursingQualityModel = new NursingQualityModel();
-            nursingQualityModel = nursingQualityBLL.GetModelById(id);
+            NursingQualityModel nursingQualityModel = nursingQualityBLL.GetModelById(id);
             string discussTime = nursingQualityModel.DiscussTime;
             nursingQualityModel.InitByXML(xmlGet.XmlDoc);
             nursingQualityModel.DiscussTime = discussTime;
@@ -201,8 +198,7 @@ namespace IXLETIX.WorkRecord
             }
             nursingQualityModel.DeptName = deptName;
             nursingQualityModel.DeptId = deptId;
-            string userSysIds = "";
-            userSysIds = xmlGet.GetTextValue("userSysIds");
+            string userSysIds = xmlGet.GetTextValue("userSysIds");
             nursingQualityModel.JoinPersonId = userSysIds;
             if (nursingQualityBLL.UpdateRecord(nursingQualityModel))
             {

@@ -25,48 +25,48 @@ namespace IXLETIX.WorkRecord
         /// </summary>
         public ZYHISModel.ZYOA.NursingCheckRoomRecordModel GetModel(string id)
         {
-            INursingCheckRoomRecordDAL adal = base.GetDALInstance<INursingCheckRoomRecordDAL>(Transfer);
-            return adal.GetModel(id);
+            INursingCheckRoomRecordDAL dal = base.GetDALInstance<INursingCheckRoomRecordDAL>(Transfer);
+            return dal.GetModel(id);
         }
         /// <summary>
         /// 增加一条数据
         /// </summary>
         public bool Add(ZYHISModel.ZYOA.NursingCheckRoomRecordModel model)
         {
-            INursingCheckRoomRecordDAL adal = base.GetDALInstance<INursingCheckRoomRecordDAL>(Transfer);
-            return adal.Add(model);
+            INursingCheckRoomRecordDAL dal = base.GetDALInstance<INursingCheckRoomRecordDAL>(Transfer);
+            return dal.Add(model);
         }
         /// <summary>
         /// 更新一条数据
         /// </summary>
         public bool Update(ZYHISModel.ZYOA.NursingCheckRoomRecordModel model)
         {
-            INursingCheckRoomRecordDAL adal = base.GetDALInstance<INursingCheckRoomRecordDAL>(Transfer);
-            return adal.Update(model);
+            INursingCheckRoomRecordDAL dal = base.GetDALInstance<INursingCheckRoomRecordDAL>(Transfer);
+            return dal.Update(model);
         }
         /// <summary>
         /// 删除一条数据
         /// </summary>
         public bool Del(string strWhere)
         {
-            INursingCheckRoomRecordDAL adal = base.GetDALInstance<INursingCheckRoomRecordDAL>(Transfer);
-            return adal.Del(strWhere);
+            INursingCheckRoomRecordDAL dal = base.GetDALInstance<INursingCheckRoomRecordDAL>(Transfer);
+            return dal.Del(strWhere);
         }
         /// <summary>
         /// 获得数据列表
         /// </summary>
         public DataSet GetList(string strWhere)
         {
-            INursingCheckRoomRecordDAL adal = base.GetDALInstance<INursingCheckRoomRecordDAL>(Transfer);
-            return adal.GetList(strWhere);
+            INursingCheckRoomRecordDAL dal = base.GetDALInstance<INursingCheckRoomRecordDAL>(Transfer);
+            return dal.GetList(strWhere);
         }
         /// <summary>
         /// 查询出指定的数据并分页
         /// </summary>
         public DataSet GetListByStrWherePaging(string strWhere, string currentPage, string pageSize, string strSort)
         {
-            INursingCheckRoomRecordDAL adal = base.GetDALInstance<INursingCheckRoomRecordDAL>(Transfer);
-            return adal.GetListByStrWherePaging(strWhere, currentPage, pageSize, strSort);
+            INursingCheckRoomRecordDAL dal = base.GetDALInstance<INursingCheckRoomRecordDAL>(Transfer);
+            return dal.GetListByStrWherePaging(strWhere, currentPage, pageSize, strSort);
         }
         /// <summary>
         /// 得到指定inputcode的用户信息
@@ -75,8 +75,8 @@ namespace IXLETIX.WorkRecord
         /// <returns></returns>
         public DataSet GetPatientByInputCode(string inputCode)
         {
-            INursingCheckRoomRecordDAL adal = base.GetDALInstance<INursingCheckRoomRecordDAL>(Transfer);
-            return adal.GetPatientByInputCode(inputCode);
+            INursingCheckRoomRecordDAL dal = base.GetDALInstance<INursingCheckRoomRecordDAL>(Transfer);
+            return dal.GetPatientByInputCode(inputCode);
         }
         #endregion
     }
